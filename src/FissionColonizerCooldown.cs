@@ -1,0 +1,11 @@
+using UnityEngine;
+
+
+public class FissionColonizerCooldown : AbilityCooldown
+{
+	public void Awake()
+	{
+		// Thirty seconds between fissions.
+		SetTime(30f);
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Has no behaviour; only its presence as a component is available.
+/// </summary>
+public class SoldierGrowSpearAbility : Component {
+
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+/// <summary>
+/// Only tags the unit's buff type; it deals no damage by itself.
+/// </summary>
+public class UnitTemperatureWarm : UnitBuff {
+
+	public override void Start() {
+		base.Start();
+		type = UnitBuffType.TemperatureWarm;
+	}
+}

@@ -1,0 +1,72 @@
+using UnityEngine;
+
+public class UnitTurnTowards : Component
+{
+
+	private Unit target;
+	private int targetX;
+	private int targetY;
+
+	private bool hasTarget = false;
+	private bool targetUnit = false;
+	public float turnSpeed;
+
+	public void SetTarget(Unit target)
+	{
+		UnitStats stats = components.Get<UnitStats> ();
+		// For example, Manoeuvrability 10 plus Speed 20 gives 2 degrees per frame, so the speed
+		// depends on frame rate.
+		turnSpeed = (stats.Manoeuvrability + stats.Speed) / 15;
+		this.target = target;
+		this.hasTarget = true;
+		this.targetUnit = true;
+	}
+
+	public void SetTarget(float x, float y)
+	{
+		UnitStats stats = components.Get<UnitStats> ();
+		turnSpeed = (stats.Manoeuvrability + stats.Speed) / 15;
+		this.targetX = (int)x;
+		this.targetY = (int)y;
+		// targetUnit is not reset here, so after a unit target this point is ignored.
+		this.hasTarget = true;
+	}
+
+	private void Update ()
+	{
+		if (!this.hasTarget) {
+			return;
+		}
+
+		if (targetUnit) {
+			Turn((int)target.transform.position.x, (int)target.transform.position.z);
+		}
+		else {
+			Turn(targetX, targetY);
+		}
+	}
+
+	private void Turn(int x, int y)
+	{
+		Vector3 forward = transform.forward;
+		// This points to the right of forward, so the sign of the dot product tells which way to
+		// turn.
+		Vector3 dorward = Vector3.Cross(Vector3.up, forward);
+		Vector3 targetDir;
+		targetDir = new Vector3(x, 0, y) - transform.position;
+		float angle = Vector3.Angle(targetDir, forward);
+		float sign = Mathf.Sign(Vector3.Dot(targetDir, dorward));
+		float amountToTurn = sign * angle;
+		if (amountToTurn > 0) {
+			transform.Rotate(0, turnSpeed < amountToTurn ? turnSpeed : amountToTurn, 0);
+		}
+		else if (amountToTurn < 0) {
+			transform.Rotate(0, -turnSpeed > amountToTurn ? -turnSpeed : amountToTurn, 0);
+		}
+		else {
+			// The component removes itself only once it faces the target exactly, since each turn
+			// step is clamped to the remaining angle.
+			this.components.Remove<UnitTurnTowards>();
+		}
+	}
+}
