@@ -1,5 +1,4 @@
 using UnityEngine;
-using DarkEnergy;
 
 //Used for the storage and accessability of all assets.
 public class AssetManifest : MonoBehaviour {

@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnitSampleGameScripts;
 
 /// <summary>
 /// Drives the colonizer's body and tail shaders and toggles its particle emitters as animations

@@ -33,7 +33,18 @@ public class DebugConsole : MonoBehaviour
 
     static DebugConsole singleton = null;
 
-    Dictionary<string, string> helpCommands = new Dictionary<string, string>();
+    Dictionary<string, string> helpCommands = new Dictionary<string, string>()
+    {
+        { "help", "Commands: echo, changeowner, damage, kill, debug, fow, cls, clear. Type help and a command for more." },
+        { "echo", "echo TEXT: writes the text back." },
+        { "changeowner", "changeowner PLAYER: gives the selected units to the player (Main, Enemy1, Enemy2, Totec)." },
+        { "damage", "damage: deals 10000 damage to the selected units." },
+        { "kill", "kill [all|enemy|me]: kills the selected units, or every unit, the enemy's or yours." },
+        { "debug", "debug: writes the owner of each selected unit and takes it off its position grid." },
+        { "fow", "fow: switches the fog of war between full and partial." },
+        { "cls", "cls: empties the output." },
+        { "clear", "clear: empties the output." }
+    };
 
     void Awake()
     {
@@ -59,8 +70,9 @@ public class DebugConsole : MonoBehaviour
         };
 
         // Every handler receives every command and claims it by matching the name and setting
-        // isUsed. HelpCommand and the ClearScreen command handler are never subscribed, so "help",
-        // "cls" and "clear" report Command Not Found.
+        // isUsed.
+        OnConsoleCommand += HelpCommand;
+        OnConsoleCommand += ClearScreen;
         OnConsoleCommand += ChangeOwnerCommand;
         OnConsoleCommand += DamageCommand;
         OnConsoleCommand += DebugCommand;

@@ -22,7 +22,7 @@ public class EnvironmentalHover : MonoBehaviour
     public Text position;
 
     /// <summary>
-    /// Labels are fixed here; Update only toggles which ones are visible.
+    /// Labels are fixed here; Update toggles which ones are visible and fills in the temperature.
     /// </summary>
     public void Start()
     {
@@ -39,9 +39,13 @@ public class EnvironmentalHover : MonoBehaviour
 
     public void Update()
     {
-        // The temperature label is only ever hidden here, never shown again by this script.
+        // While the hover is visible the temperature label shows the level temperature plus the
+        // cell's offset under the mouse.
         if (Hover.isHoverVisible)
         {
+            temperature.gameObject.SetActive(true);
+            temperature.text = (Theme.levelTemperature + Hover.MouseTemperature) + "°";
+
             m1.gameObject.SetActive(Hover.hasMutagen1);
             m2.gameObject.SetActive(Hover.hasMutagen2);
             m3.gameObject.SetActive(Hover.hasMutagen3);

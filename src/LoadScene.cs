@@ -21,7 +21,7 @@ public class LoadScene : MonoBehaviour
     {
         if (level == 0)
         {
-            UnitSampleGameScripts.UnitPosition.Blackball();
+            UnitPosition.Blackball();
         }
     }
 }

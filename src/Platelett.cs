@@ -6,8 +6,9 @@ using UnityEngine;
 /// </summary>
 public class Platelett : Unit {
 
-	// Use this for initialization
-	void Start () {
+	// Set up in Awake, as Colonizer and Soldier are, since BloodTheme uses components right after
+	// Instantiate.
+	void Awake () {
 		//basic components that all units will use
 		components = this.gameObject.AddComponent<ComponentManager>();
 		// The component manager is created first because every later Add and Get goes through it.

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using DarkEnergy;
 
 public class SoldierSpearAbility : AbilityButton {
   public static AbilityButton Ability;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using DarkEnergy;
 
 /// <summary>
 /// Base for spear types; every virtual member throws, so a subclass must override all four or the

@@ -465,6 +465,54 @@ public class Theme : MonoBehaviour
 			}
 		}
 
+		//Generate Temperature regions 
+		// The two grids share their 50-unit cells, so the start area is marked on the temperature
+		// grid too; seeds, growth and Dissipate then all leave it alone.
+		foreach(string cell in chempocket50.GetCellsWithProperty("starting"))
+		{
+			temperature50.SetProperty(cell, "starting", -1);
+		}
+		List<string> temperatureIDS = new List<string>();
+		for(int i = 0; i < temperatureRegionAmount; i++)
+		{
+			string gridID = temperature50.GetNextEmpty("temp");
+			if(temperature50.HasProperty(gridID, "starting"))
+				continue;
+			temperature50.SetProperty(gridID, "temp", GenerateRandomTemperature());
+			temperatureIDS.Add(gridID);
+			// Each region grows cell by cell, every new cell taking the temp of the cell it borders.
+			int temperatureCellAmount = GenerateRandomTemperatureSize();
+			for(int j = 0; j < temperatureCellAmount; j++)
+			{
+				string neighbour;
+				string newID = temperature50.GetEmptyNeighbor("temp", out neighbour);
+				if(temperature50.HasProperty(newID, "starting"))
+					continue;
+				temperature50.SetProperty(newID, "temp", temperature50.GetProperty(neighbour, "temp"));
+			}
+		}
+		for(int i = 0; i < temperatureIDS.Count; i++)
+		{
+			// The default rate; Dissipate moves negative values toward zero as well.
+			temperature50.Dissipate(temperatureIDS[i], "temp");
+		}
+		foreach(var cell in temperature50.properties)
+		{
+			string gridID = cell.Key;
+			if(!cell.Value.ContainsKey("temp") || cell.Value["temp"] == 0)
+				continue;
+			int x,y;
+			temperature50.GetCenterPositionInGridID(gridID, out x, out y);
+			// Warm cells get the hot particle and cold cells the cold one; 50 degrees off is drawn as full.
+			GameObject region = cell.Value["temp"] > 0 ? hotRegion : coldRegion;
+			GameObject instGO = Instantiate(region, new Vector3((float)x, 0f, (float)y), Quaternion.Euler(90, 0, 0)) as GameObject;
+			ChemicalParticle cp = instGO.GetComponent<ChemicalParticle>();
+			
+			instGO.transform.parent = AssetManifest.Assets.ActiveObjectsFolder.transform;
+			temperature50.Add(cp, gridID);
+			cp.SetPercentage(Mathf.Abs(cell.Value["temp"]) / 50f);
+		}
+
 		// Walls are built after the chemicals; they do not use the chemical grid.
 		GenerateBounds();
 

@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnitSampleGameScripts;
 
 /// <summary>
 /// While the unit rests in a cell, drains Sulphur from it into the unit's Mutagen1 inventory once a

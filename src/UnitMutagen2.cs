@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnitSampleGameScripts;
 
 /// <summary>
 /// While the unit is idle, drains Calcium from its cell into the Mutagen2 inventory once a second.

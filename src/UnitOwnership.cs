@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnitSampleGameScripts;
 using System.Collections.Generic;
 
 /// <summary>

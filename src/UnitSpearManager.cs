@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using DarkEnergy;
 
 /// <summary>
 /// Holds a soldier's spear slots. The spears dictionary is keyed 0..n-1 by slot, one entry per

@@ -1,0 +1,7 @@
+public enum MapHostility
+{
+	None,
+	Low,
+	Medium,
+	Dangerous
+}

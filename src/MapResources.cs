@@ -1,0 +1,6 @@
+public enum MapResources
+{
+	Low,
+	Medium,
+	High
+}

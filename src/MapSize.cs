@@ -1,0 +1,7 @@
+public enum MapSize
+{
+	Small,
+	Medium,
+	Large,
+	Huge
+}

@@ -1,0 +1,10 @@
+public enum UnitBuffType
+{
+	None,
+	TemperatureFreezing,
+	TemperatureCold,
+	TemperatureCool,
+	TemperatureWarm,
+	TemperatureHot,
+	TemperatureBurning
+}

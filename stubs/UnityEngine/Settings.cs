@@ -1,0 +1,151 @@
+// Stand-in for Unity's Application, SceneManager, Screen, Display, Cursor, PlayerPrefs,
+// QualitySettings, RenderSettings, Debug and Gizmos (engine stand-in, not Unity's code): what a
+// person would see changes is written to Engine.Out as one line.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public static class Application
+    {
+        public static int loadedLevel { get; internal set; }
+        public static bool isPlaying => true;
+
+        /// <summary>Takes effect at the end of the frame (Engine.LoadScene).</summary>
+        public static void LoadLevel(int index) => Engine.pendingLoad = index;
+
+        public static void Quit()
+        {
+            Engine.Out.WriteLine("quit");
+            Engine.QuitRequested = true;
+        }
+    }
+
+    public struct Resolution
+    {
+        public int width, height, refreshRate;
+        public override string ToString() => width + " x " + height + " @ " + refreshRate + "Hz";
+    }
+
+    public static class Screen
+    {
+        public static int width { get; private set; } = 1280;
+        public static int height { get; private set; } = 720;
+        public static bool fullScreen { get; set; } = true;
+
+        public static Resolution[] resolutions => new[]
+        {
+            new Resolution { width = 800, height = 600, refreshRate = 60 },
+            new Resolution { width = 1024, height = 768, refreshRate = 60 },
+            new Resolution { width = 1280, height = 720, refreshRate = 60 },
+            new Resolution { width = 1920, height = 1080, refreshRate = 60 },
+        };
+
+        public static Resolution currentResolution => new Resolution { width = width, height = height, refreshRate = 60 };
+
+        public static void SetResolution(int w, int h, bool fullscreen)
+        {
+            width = w;
+            height = h;
+            fullScreen = fullscreen;
+            Engine.Out.WriteLine("resolution: " + w + "x" + h + " fullscreen=" + (fullscreen ? "true" : "false"));
+        }
+
+        internal static void Reset() { width = 1280; height = 720; fullScreen = true; }
+    }
+
+    public class Display
+    {
+        readonly int index;
+        Display(int index) { this.index = index; }
+
+        public static Display[] displays { get; } = { new Display(0), new Display(1) };
+        public static Display main => displays[0];
+        public int systemWidth => Screen.width;
+        public int systemHeight => Screen.height;
+
+        public void Activate() => Engine.Out.WriteLine("display: " + index + " activated");
+    }
+
+    public enum CursorMode { Auto, ForceSoftware }
+
+    public static class Cursor
+    {
+        public static bool visible = true;
+
+        public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode) =>
+            Engine.Out.WriteLine("cursor: " + (texture is null ? "default" : texture.name));
+    }
+
+    /// <summary>Kept in memory for the run.</summary>
+    public static class PlayerPrefs
+    {
+        static readonly Dictionary<string, object> values = new Dictionary<string, object>();
+
+        public static void SetInt(string key, int value) => values[key] = value;
+        public static int GetInt(string key, int defaultValue = 0) => values.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
+        public static void SetFloat(string key, float value) => values[key] = value;
+        public static float GetFloat(string key, float defaultValue = 0f) => values.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
+        public static void SetString(string key, string value) => values[key] = value;
+        public static string GetString(string key, string defaultValue = "") => values.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
+        public static bool HasKey(string key) => values.ContainsKey(key);
+        public static void DeleteKey(string key) => values.Remove(key);
+        public static void Save() { }
+
+        internal static void Reset() => values.Clear();
+    }
+
+    public static class QualitySettings
+    {
+        static int level = 3;
+        public static string[] names => new[] { "Fastest", "Fast", "Simple", "Good", "Beautiful", "Fantastic" };
+
+        public static int GetQualityLevel() => level;
+        public static void SetQualityLevel(int index) => SetQualityLevel(index, true);
+        public static void SetQualityLevel(int index, bool applyExpensiveChanges)
+        {
+            level = index;
+            Engine.Out.WriteLine("quality: " + index);
+        }
+
+        internal static void Reset() => level = 3;
+    }
+
+    public static class RenderSettings
+    {
+        public static bool fog;
+        public static Color fogColor = Color.gray;
+        public static float fogStartDistance;
+        public static float fogEndDistance = 300f;
+        public static Color ambientLight = Color.gray;
+
+        internal static void Reset()
+        {
+            fog = false;
+            fogColor = Color.gray;
+            fogStartDistance = 0f;
+            fogEndDistance = 300f;
+            ambientLight = Color.gray;
+        }
+    }
+
+    public static class Debug
+    {
+        public static void Log(object message) => 
+            Engine.Out.WriteLine("log: " + (message == null ? "Null" : System.Convert.ToString(message, System.Globalization.CultureInfo.InvariantCulture)));
+    }
+
+    /// <summary>Nothing is drawn.</summary>
+    public static class Gizmos
+    {
+        public static Color color = Color.white;
+        public static void DrawWireSphere(Vector3 center, float radius) { }
+    }
+}
+
+namespace UnityEngine.SceneManagement
+{
+    public static class SceneManager
+    {
+        public static void LoadScene(int sceneBuildIndex) => Application.LoadLevel(sceneBuildIndex);
+    }
+}
