@@ -33,6 +33,7 @@ public class CursorManager : MonoBehaviour
     {
         if (last == type)
             return;
+        last = type;
 
         switch (type)
         {

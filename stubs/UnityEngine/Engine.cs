@@ -31,9 +31,11 @@ namespace UnityEngine
         internal static int pendingLoad = -1;
         static bool anyDestroyed;
 
-        /// <summary>Forgets all objects and engine state.</summary>
+        /// <summary>Unloads the scene and forgets all objects and engine state.</summary>
         public static void Reset()
         {
+            // The scripts' own OnDestroy empties the game's static lists, as leaving a scene does.
+            Unload();
             sceneObjects.Clear();
             components.Clear();
             colliders.Clear();
@@ -68,6 +70,19 @@ namespace UnityEngine
         /// <summary>Destroys every scene object, lets the host build scene i, then OnLevelWasLoaded(i).</summary>
         public static void LoadScene(int index)
         {
+            Unload();
+            Application.loadedLevel = index;
+            SceneBuilder?.Invoke(index);
+            var args = new object[] { index };
+            foreach (var c in components.ToArray())
+                if (!c.destroyed && c.msgs.OnLevelWasLoaded != null && c.awoken && c.go.activeInHierarchy)
+                    Call(c, c.msgs.OnLevelWasLoaded, args);
+            Out.WriteLine("scene: " + index + " loaded");
+        }
+
+        /// <summary>Destroys every scene object (OnDestroy) and forgets them.</summary>
+        static void Unload()
+        {
             var all = SceneObjects();
             var comps = new List<Component>();
             foreach (var g in all)
@@ -85,13 +100,6 @@ namespace UnityEngine
             Physics.Reset();
             pendingLoad = -1;
             foreach (var c in comps) Retire(c);
-            Application.loadedLevel = index;
-            SceneBuilder?.Invoke(index);
-            var args = new object[] { index };
-            foreach (var c in components.ToArray())
-                if (!c.destroyed && c.msgs.OnLevelWasLoaded != null && c.awoken && c.go.activeInHierarchy)
-                    Call(c, c.msgs.OnLevelWasLoaded, args);
-            Out.WriteLine("scene: " + index + " loaded");
         }
 
         /// <summary>One frame of Time.deltaTime.</summary>

@@ -197,10 +197,7 @@ namespace UnityEngine
             if (!dstRoot.isAsset)
             {
                 foreach (var g in gos)
-                {
-                    Engine.RegisterObject(g);
                     foreach (var c in g.comps) if (!(c is Transform)) Engine.RegisterComponent(c);
-                }
                 foreach (var g in gos)
                     if (g.activeInHierarchy)
                         foreach (var c in g.comps.ToArray()) Engine.Activate(c);
