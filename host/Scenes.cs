@@ -441,7 +441,7 @@ namespace Host
             Btn("PauseLowQualityButton", menu.Options.transform, 0, 50, "Low", menu.LowQuality);
             Btn("PauseMediumQualityButton", menu.Options.transform, 0, 10, "Medium", menu.MediumQuality);
             Btn("PauseHighQualityButton", menu.Options.transform, 0, -30, "High", menu.HighQuality);
-            Btn("PauseOptionsBackButton", menu.Options.transform, 0, -90, "Back", menu.ShowMenuOptions);
+            Btn("PauseOptionsBackButton", menu.Options.transform, 0, -90, "Back", menu.HideMenuOptions).onClick.AddListener(menu.ShowMenuOptions);
 
             menu.Keybindings = Panel("PauseKeybindings", canvas, 640, 360, 420, 360, false);
             Label("KeybindingsTitle", menu.Keybindings.transform, 0, 150, "Key Bindings");
@@ -457,7 +457,7 @@ namespace Host
             for (int i = 0; i < bindings.Length; i++) {
                 Label("Keybinding" + (i + 1), menu.Keybindings.transform, 0, 110 - i * 30, bindings[i], 400, 26);
             }
-            Btn("PauseKeybindingsBackButton", menu.Keybindings.transform, 0, -150, "Back", menu.ShowMenuOptions);
+            Btn("PauseKeybindingsBackButton", menu.Keybindings.transform, 0, -150, "Back", menu.HideMenuOptions).onClick.AddListener(menu.ShowMenuOptions);
         }
 
         static void WinLoseScreens(Transform canvas)

@@ -35,6 +35,10 @@ public class AbilityManager : MonoBehaviour {
 	/// </summary>
 	public void Awake() {
 		Assets = this;
+		// The statics outlive a game, so a new game starts in build mode with nothing picked, as
+		// its toggles show.
+		isInBuildMode = true;
+		lastSelected = -1;
 		Abilities = new List<AbilityButton>();
 		
 		Abilities.Add(cloudAbility);

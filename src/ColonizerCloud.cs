@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// A colonizer casting its cloud: spawns the cloud at the unit and feeds it once a second while this
-/// lasts. Once this is cancelled the cloud shrinks and goes by itself.
+/// lasts. Once this is cancelled the cloud shrinks and goes by itself, and the cooldown starts.
 /// </summary>
 public class ColonizerCloud : Component
 {
@@ -17,6 +17,16 @@ public class ColonizerCloud : Component
 		cloud.SetCreator(components.Get<Unit>());
 		components.Get<UnitAnimation>().Play(AnimationType.ColonizerCloud);
 		cloud.Grow(components.Get<Unit>());
+	}
+
+	/// <summary>
+	/// The three-second cooldown between clouds starts when the cast ends, unless the unit is dying.
+	/// </summary>
+	void OnDestroy()
+	{
+		if (!components.Has<UnitDeath>() && !components.Has<ColonizerCloudCooldown>()) {
+			components.Add<ColonizerCloudCooldown>();
+		}
 	}
 
 	void Update()

@@ -97,6 +97,7 @@ public class ColonizerCloudAbility : AbilityButton
 			// first.
 			unit.components.Cancel();
 			unit.components.AddCancelable<ColonizerCloud>();
+			unit.components.Get<UnitStats>().NutrientInventory -= unit.components.Get<UnitCanColonizerCloud>().cost;
 
 			// Shrinks the highlight back to 72 after 0.1 seconds; see Update.
 			hideCursorTime = 0.1f;

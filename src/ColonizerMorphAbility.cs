@@ -98,15 +98,15 @@ public class ColonizerMorphAbility : AbilityButton {
 
 			cur.components.Cancel ();
 
+			// Use Cost before the morph, since the new unit takes a copy of the stores
+			cur.components.Get<UnitStats> ().Mutagen1Inventory -= cur.components.Get<UnitCanMorphToColonizer> ().Mutagen1;
+
 			// Set Behavior Tree
 			cur.components.Add<UnitMorph>();
 			// MorphTo needs the component added first; the cooldown starts at once, not when the
 			// morph ends.
 			cur.components.Get<UnitMorph> ().MorphTo (Unit.UnitType.Colonizer);
 			cur.components.Add<ColonizerMorphCooldown> ();
-
-			// Use Cost
-			cur.components.Get<UnitStats> ().Mutagen1Inventory -= cur.components.Get<UnitCanMorphToColonizer> ().Mutagen1;
 
 			// Set Hide Time
 			this.hideCursorTime = 0.1f;
@@ -156,13 +156,13 @@ public class ColonizerMorphAbility : AbilityButton {
 
 		u.components.Cancel ();
 
+		// Use Cost before the morph, since the new unit takes a copy of the stores
+		u.components.Get<UnitStats> ().Mutagen1Inventory -= u.components.Get<UnitCanMorphToColonizer> ().Mutagen1;
+
 		// Set Behavior Tree
 		u.components.Add<UnitMorph>();
 		u.components.Get<UnitMorph> ().MorphTo (Unit.UnitType.Colonizer);
 		u.components.Add<ColonizerMorphCooldown> ();
-
-		// Use Cost
-		u.components.Get<UnitStats> ().Mutagen1Inventory -= u.components.Get<UnitCanMorphToColonizer> ().Mutagen1;
 
 		// Set Hide Time
 		this.hideCursorTime = 0.1f;

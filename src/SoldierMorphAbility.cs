@@ -104,13 +104,13 @@ public class SoldierMorphAbility : AbilityButton {
 
 			cur.components.Cancel ();
 
+			// Use Cost before the morph, since the new unit takes a copy of the stores
+			cur.components.Get<UnitStats> ().Mutagen1Inventory -= cur.components.Get<UnitCanMorphToSoldier> ().Mutagen1;
+
 			// Set Behavior Tree
 			cur.components.Add<UnitMorph>();
 			cur.components.Get<UnitMorph> ().MorphTo (Unit.UnitType.Soldier);
 			cur.components.Add<SoldierMorphCooldown> ();
-
-			// Use Cost
-			cur.components.Get<UnitStats> ().Mutagen1Inventory -= cur.components.Get<UnitCanMorphToSoldier> ().Mutagen1;
 
 			// Set Hide Time
 			this.hideCursorTime = 0.1f;
@@ -160,13 +160,13 @@ public class SoldierMorphAbility : AbilityButton {
 
 		u.components.Cancel ();
 
+		// Use Cost before the morph, since the new unit takes a copy of the stores
+		u.components.Get<UnitStats> ().Mutagen1Inventory -= u.components.Get<UnitCanMorphToSoldier> ().Mutagen1;
+
 		// Set Behavior Tree
 		u.components.Add<UnitMorph>();
 		u.components.Get<UnitMorph> ().MorphTo (Unit.UnitType.Soldier);
 		u.components.Add<SoldierMorphCooldown> ();
-
-		// Use Cost
-		u.components.Get<UnitStats> ().Mutagen1Inventory -= u.components.Get<UnitCanMorphToSoldier> ().Mutagen1;
 
 		// Set Hide Time
 		this.hideCursorTime = 0.1f;
@@ -196,14 +196,14 @@ public class SoldierMorphAbility : AbilityButton {
 
 		u.components.Cancel();
 
-		u.components.Add<UnitMorph>();
-		u.components.Get<UnitMorph> ().MorphTo (Unit.UnitType.Soldier);
-		u.components.Add<SoldierMorphCooldown>();
-
-		// Use Cost
+		// Use Cost before the morph, since the new unit takes a copy of the stores
 		if (!bypassCost) {
 			u.components.Get<UnitStats>().Mutagen1Inventory -= u.components.Get<UnitCanMorphToSoldier>().Mutagen1;
 		}
+
+		u.components.Add<UnitMorph>();
+		u.components.Get<UnitMorph> ().MorphTo (Unit.UnitType.Soldier);
+		u.components.Add<SoldierMorphCooldown>();
 
 		// Set Hide Time
 		this.hideCursorTime = 0.1f;
