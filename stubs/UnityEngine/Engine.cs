@@ -36,14 +36,6 @@ namespace UnityEngine
         {
             // The scripts' own OnDestroy empties the game's static lists, as leaving a scene does.
             Unload();
-            sceneObjects.Clear();
-            components.Clear();
-            colliders.Clear();
-            rigidbodies.Clear();
-            cameras.Clear();
-            coroutines.Clear();
-            pendingDestroy.Clear();
-            pendingLoad = -1;
             anyDestroyed = false;
             QuitRequested = false;
             AssetMode = false;
@@ -55,7 +47,6 @@ namespace UnityEngine
             PlayerPrefs.Reset();
             QualitySettings.Reset();
             RenderSettings.Reset();
-            Physics.Reset();
             WWW.Reset();
         }
 
