@@ -140,6 +140,5 @@ namespace UnityEngine
             if (c is null) return;
             Engine.Out.WriteLine("sound: " + c.name);
         }
-        public void Play() => PlayOneShot(clip);
     }
 }

@@ -317,7 +317,6 @@ namespace UnityEngine
         internal static void Report(Exception ex, string script, string method)
         {
             Out.WriteLine("exception: " + ex.GetType().Name + ": " + ex.Message + " at " + script + "." + method);
-            if (Environment.GetEnvironmentVariable("UNITY_STUB_TRACE") != null) Console.Error.WriteLine(ex);
         }
 
         /// <summary>Sends a message with one argument to every awoken script on an active GameObject

@@ -126,7 +126,6 @@ namespace UnityEngine
         public void SetFloat(string n, float f) => floats[n] = f;
         public float GetFloat(string n) => floats.TryGetValue(n, out var f) ? f : 0f;
         public void SetInt(string n, int i) => floats[n] = i;
-        public int GetInt(string n) => (int)GetFloat(n);
         public void SetTexture(string n, Texture t) => textures[n] = t;
         public Texture GetTexture(string n) => textures.TryGetValue(n, out var t) ? t : null;
         public bool HasProperty(string n) => floats.ContainsKey(n) || colors.ContainsKey(n) || textures.ContainsKey(n);

@@ -37,7 +37,7 @@ namespace UnityEngine
 
         public Vector3 lossyScale => parentField is null ? localScaleField : Vector3.Scale(parentField.lossyScale, localScaleField);
 
-        public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value); }
+        public Vector3 forward => rotation * Vector3.forward;
         public Vector3 right => rotation * Vector3.right;
         public Vector3 up => rotation * Vector3.up;
 
@@ -97,16 +97,6 @@ namespace UnityEngine
             else rotation = e * rotation;
         }
 
-        public void Rotate(Vector3 axis, float angle) => localRotationField = localRotationField * Quaternion.AngleAxis(angle, axis);
-
-        public void Translate(Vector3 translation) => position += TransformDirection(translation);
-
-        public void LookAt(Vector3 worldPosition)
-        {
-            Vector3 d = worldPosition - position;
-            if (d.sqrMagnitude > 0f) rotation = Quaternion.LookRotation(d);
-        }
-        public void LookAt(Transform target) => LookAt(target.position);
 
         /// <summary>Turns this plain transform into a RectTransform in place (Unity does this when a
         /// UI component is added).</summary>
