@@ -11,12 +11,9 @@ public class AbilityTests
 	{
 		if (play == null) {
 			play = Play.Game(seed);
-			Steps.SelectAll(play);
 			play.Do("click BuildToggle");
 		}
-		var pocket = Steps.Nearest(play, chemical);
-		Steps.SendTo(play, pocket.X, pocket.Z);
-		Steps.LookAt(play, pocket.X, pocket.Z);
+		Steps.Reach(play, chemical);
 		play.Do("wait " + seconds);
 		return play;
 	}

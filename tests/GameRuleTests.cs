@@ -13,10 +13,7 @@ public class GameRuleTests
 	public void IdleUnitsTakeGlucoseUntilTheCellRunsDry()
 	{
 		var play = Play.Game(1);
-		Steps.SelectAll(play);
-		var glucose = Steps.Nearest(play, "Glucose");
-		Steps.SendTo(play, glucose.X, glucose.Z);
-		Steps.LookAt(play, glucose.X, glucose.Z);
+		Steps.Reach(play, "Glucose");
 		play.Do("wait 7");
 		Steps.Hover(play);
 		int before = Steps.Read(play, "NutrientAmount");
@@ -37,10 +34,7 @@ public class GameRuleTests
 	public void ArsenicHurtsUnitsEverySecondUntilTheyDie()
 	{
 		var play = Play.Game(3);
-		Steps.SelectAll(play);
-		var arsenic = Steps.Nearest(play, "Arsenic");
-		Steps.SendTo(play, arsenic.X, arsenic.Z);
-		Steps.LookAt(play, arsenic.X, arsenic.Z);
+		Steps.Reach(play, "Arsenic");
 		play.Do("wait 7");
 		Assert.Contains("Text ArsenicLabel", Steps.Hover(play));
 		int hp = Steps.Read(play, "HPDetails");
@@ -55,10 +49,7 @@ public class GameRuleTests
 	public void AHotCellGivesItsBuffAndHurtsEverySecond()
 	{
 		var play = Play.Game(1);
-		Steps.SelectAll(play);
-		var hot = Steps.Nearest(play, "HotRegion");
-		Steps.SendTo(play, hot.X, hot.Z);
-		Steps.LookAt(play, hot.X, hot.Z);
+		Steps.Reach(play, "HotRegion");
 		play.Do("wait 8");
 		// Level 70 plus the cell's 19 is hot: 3 a second.
 		Assert.Contains("Text TemperatureLabel \"89°\"", Steps.Hover(play));
@@ -278,6 +269,16 @@ static class Steps
 	public static void SelectAll(Play play)
 	{
 		play.Do(Play.Mouse(220, 20), "down 0", Play.Mouse(1260, 700), "up 0");
+	}
+
+	/// <summary>Sends every own unit on screen to the nearest object named so, and the camera after them.</summary>
+	public static Play.Seen Reach(Play play, string filter)
+	{
+		SelectAll(play);
+		var target = Nearest(play, filter);
+		SendTo(play, target.X, target.Z);
+		LookAt(play, target.X, target.Z);
+		return target;
 	}
 
 	public static Play.Seen Nearest(Play play, string filter)
