@@ -273,26 +273,22 @@ public class Grid
 					throw new System.Exception ("The given parent does not have the given object in it at all.");
 				}
 
-				// Returns as soon as one coarser layer is unchanged, so the finer layers and this
-				// layer's own tracking are skipped too.
-				if (newGrid == currentID) {
-					return;
-				}
-				currentGrid.ReadyCell (newGrid);
-				lock (currentGrid.cellContents) {
-					currentGrid.cellContents [currentID].Remove (o);
+				// A coarser layer whose cell is unchanged keeps it; the layers below still move.
+				if (newGrid != currentID) {
+					currentGrid.ReadyCell (newGrid);
+					lock (currentGrid.cellContents) {
+						currentGrid.cellContents [currentID].Remove (o);
 
-					// add to new id
-					currentGrid.cellContents [newGrid].Add (o);
-				}
+						// add to new id
+						currentGrid.cellContents [newGrid].Add (o);
+					}
 
-				// track to new id
-				currentGrid.objectCell [o] = new List<string> { newGrid };
+					// track to new id
+					currentGrid.objectCell [o] = new List<string> { newGrid };
+				}
 
 				lastGrid = currentGrid;
-				// This calls GetParent on this grid, not on currentGrid, so it always gives back
-				// the same immediate parent; the loop ends only through the lastGrid check.
-				currentGrid = GetParent ();
+				currentGrid = currentGrid.GetParent ();
 			}
 
 			// handle ourselves
@@ -343,7 +339,7 @@ public class Grid
 				
 
 				lastChild = currentGrid;
-				currentGrid = GetChild ();
+				currentGrid = currentGrid.GetChild ();
 			}
 
 			// Move our gridID tracking now
@@ -682,11 +678,11 @@ public class Grid
 		}
 		// throw an exception if we couldnt find an empty one.
 		if (grids.Count == totalCellsLong * totalCellsLong) {
-			throw new System.Exception ("There are no grids with that property currently");
+			throw new System.Exception ("There are no empy grid neighbors without that property");
 		}
 
 		if (grids.Count == 0) {
-			throw new System.Exception ("There are no empy grid neighbors without that property");
+			throw new System.Exception ("There are no grids with that property currently");
 		}
 
 		// grab one from the list
@@ -1112,9 +1108,8 @@ public class Grid
 			}
 
 			// If the amount would overfill the whole ring, every cell is filled to the cap.
-			// Otherwise this is the mean free space plus one, e.g. 8 empty cells give 1000 + 1,
-			// which SetProperty stores on a new cell without clamping.
-			int average = (amount > spaceAvaiable) ? (maxNutriencePerCell) : (Mathf.CeilToInt ((float)spaceAvaiable / avaiableCells)) + 1;
+			// Otherwise the amount is shared over the ring's cells.
+			int average = (amount > spaceAvaiable) ? (maxNutriencePerCell) : (Mathf.CeilToInt ((float)amount / avaiableCells));
 
 			// loop again and set properties
 			for (int i = 0; i < nineGrids.Length; i++) {
@@ -1170,7 +1165,7 @@ public class Grid
 		int value = GetProperty (gridID, property);
 		// Number of rings before the value would reach zero, e.g. value 23 with rate 5 gives 5, so
 		// rings 1 to 4 are written. A rateOfChange of 0 is not guarded.
-		int rings = Mathf.Abs (Mathf.CeilToInt ((float)value / rateOfChange));
+		int rings = Mathf.CeilToInt (Mathf.Abs ((float)value / rateOfChange));
 		for (int ring = 1; ring < rings; ring++) {
 			// Moves the value toward zero by rate per ring, e.g. value 23 and rate 5 give 18, 13,
 			// 8 and 3.

@@ -51,6 +51,17 @@ public class GridTests
 		Assert.False(coarse.Contains(o));
 		Assert.Throws<Exception>(() => coarse.GetGridID(o));
 		Assert.Throws<Exception>(() => coarse.Move(o, 1, 1));
+
+		// A move on the finest of three layers updates every layer, whether or not a coarser cell changes.
+		var layered = new GridManager(100);
+		var g10 = new Grid(10, layered);
+		var g20 = new Grid(20, layered);
+		var g50 = new Grid(50, layered);
+		g10.Add(o, 5, 5);
+		g10.Move(o, 15, 5);
+		Assert.Equal("1,0", g10.GetGridID(o));
+		g10.Move(o, 55, 5);
+		Assert.Equal(("5,0", "2,0", "1,0"), (g10.GetGridID(o), g20.GetGridID(o), g50.GetGridID(o)));
 	}
 
 	[Fact]
@@ -101,7 +112,7 @@ public class GridTests
 
 		var fresh = Layer(10, 20);
 		string neighbour;
-		Assert.Throws<Exception>(() => fresh.GetEmptyNeighbor("Glucose", out neighbour));
+		Assert.Contains("no grids with that property", Assert.Throws<Exception>(() => fresh.GetEmptyNeighbor("Glucose", out neighbour)).Message);
 		fresh.SetProperty("0,0", "Glucose", 5);
 		string cell = fresh.GetEmptyNeighbor("Glucose", out neighbour);
 		Assert.Equal("0,0", neighbour);
@@ -121,6 +132,11 @@ public class GridTests
 		int total = grid.GetCellsWithProperty("Protein").Sum(c => grid.GetProperty(c, "Protein"));
 		Assert.True(total >= 3000);
 		Assert.All(grid.GetCellsWithProperty("Protein"), c => Assert.Contains(c, grid.GetNineGrids("2,2")));
+
+		// What is left after the centre is shared over the ring, never above the cap.
+		grid.AddNutrients("7,7", 1500, "Calcium");
+		Assert.Equal(1504, grid.GetCellsWithProperty("Calcium").Sum(c => grid.GetProperty(c, "Calcium")));
+		Assert.All(grid.GetCellsWithProperty("Calcium"), c => Assert.True(grid.GetProperty(c, "Calcium") <= Grid.maxNutriencePerCell));
 	}
 
 	[Fact]
@@ -141,6 +157,8 @@ public class GridTests
 		cold.SetProperty("6,5", "temp", -20);
 		cold.Dissipate("5,5", "temp");
 		Assert.Equal(-7, cold.GetProperty("4,5", "temp"));
+		// A negative value spreads as many rings as the same positive one.
+		Assert.Equal(-2, cold.GetProperty("3,3", "temp"));
 		// A colder neighbour keeps its own value instead of sinking further.
 		Assert.Equal(-20, cold.GetProperty("6,5", "temp"));
 	}
