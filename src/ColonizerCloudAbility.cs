@@ -172,6 +172,7 @@ public class ColonizerCloudAbility : AbilityButton
 			if (hideCursorTime <= 0f)
 			{
 				hideCursorTime = -1f;
+				highlight.color = new Color(1f,1f,1f,1f);
 				highlight.rectTransform.sizeDelta = new Vector2(72f, 72f);
 			}
 		}

@@ -124,13 +124,12 @@ public class DebugConsole : MonoBehaviour
                         Output("Unit is already owned by that player!", OutputColor.System);
                         return;
                     }
-
-                    // Ownership is swapped by removing and re-adding the component, since Add
-                    // throws when the type is present.
-                    u.components.Remove<UnitOwnership>();
+                }
+                else
+                {
+                    u.components.Add<UnitOwnership>();
                 }
 
-                u.components.Add<UnitOwnership>();
                 u.components.Get<UnitOwnership>().SetOwner(p);
             }
         }

@@ -177,7 +177,6 @@ public class FissionSoldierAbility : AbilityButton {
 
 		// Set Size to Grow Size
 		this.highlight.color = new Color (1, 1, 1, 0);
-		// Alpha 0 hides the highlight here; only this cast path does so.
 		this.highlight.rectTransform.sizeDelta = new Vector2 (this.growSize, this.growSize);
 
 		// Play Ability Confirm
@@ -223,6 +222,7 @@ public class FissionSoldierAbility : AbilityButton {
 				this.hideCursorTime = -1;
 
 				// Set Size to Norm Size
+				this.highlight.color = new Color (1, 1, 1, 1);
 				this.highlight.rectTransform.sizeDelta = new Vector2(72, 72);
 			}
 		}

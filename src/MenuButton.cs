@@ -21,9 +21,7 @@ public class MenuButton : MonoBehaviour
     {
         if (Input.GetKeyUp(KeyCode.Escape))
         {
-            // Keybindings being open is not checked, so Escape from there opens the menu rather
-            // than closing it.
-            if (isMenuActive == false && isOptionsActive == false)
+            if (isMenuActive == false && isOptionsActive == false && isKeybindingsActive == false)
             {
                 ShowMenuOptions();
             }

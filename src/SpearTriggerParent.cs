@@ -45,9 +45,7 @@ public class SpearTriggerParent : MonoBehaviour {
       return;
     }
 
-    // Exit filters on the main player rather than on the manager's owner, so the two filters
-    // differ when the owner is not the main player.
-    if (unit.components.GetComponent<UnitOwnership>().owner == Player.Main) {
+    if (unit.components.GetComponent<UnitOwnership>().owner == manager.components.Get<UnitOwnership>().owner) {
       return;
     }
 

@@ -144,7 +144,7 @@ public class UnitPosition : Component
             int temp = Theme.temperature50.GetProperty(grid, "temp");
             components.Get<UnitTemperature>().SetTemperature(temp + Theme.levelTemperature);
 
-        } else {
+        } else if (Grids[owner][UnitPositionGridType.NutrientAndTemperature].Contains(unit)) {
 
 			// Read before Move, because afterwards it would return the new cell.
 			string oldGrid = Grids[owner][UnitPositionGridType.NutrientAndTemperature].GetGridID(unit);

@@ -14,6 +14,9 @@ public class UnitVisibility : Component
 		this.FOWPlane = GameObject.Instantiate(AssetManifest.Assets.FOWPlane) as GameObject;
 		this.FOWPlane.transform.SetParent(this.gameObject.transform, false);
 
+		if (components.Has<FOWScale>()) {
+			components.Remove<FOWScale>();
+		}
 		components.Add<FOWScale>();
 		// The radius is doubled because the plane is scaled by diameter.
 		components.Get<FOWScale>().ScaleToRadius(sightRadius * 2, this.FOWPlane);

@@ -13,7 +13,7 @@ public class UnitVisible : Component
 	{
 		m = new Map.MapLocation(this.gameObject, components.Get<Unit>().footprint);
 		if (components.Has<UnitVisibility>()) {
-			m.setSight(components.Get<UnitVisibility>().sightRadius);
+			m.setSight(components.Get<UnitVisibility>().sightRadius * 2);
 		}
 		switch (components.Get<UnitOwnership>().owner)
 		{

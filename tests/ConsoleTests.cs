@@ -28,21 +28,22 @@ public class ConsoleTests
 		play.Do("key BackQuote");
 		Assert.Null(play.Text("ConsoleOutput"));
 
-		// One of the two colonizers: debug names its owner, changeowner makes it an enemy.
+		// One of the two colonizers, given away and straight back, keeps its sight: both own units
+		// show it on the minimap.
 		play.LeftClick(640, 360);
-		Assert.Contains("Main", Submit(play, "debug"));
+		Submit(play, "changeowner Enemy2", "changeowner Main");
+		play.Do("key BackQuote", "frames 20");
+		Assert.Equal(2, play.Screen().Split('\n').Count(l => l.StartsWith("Image FowIcon")));
 		Submit(play, "changeowner Enemy2");
 		play.Do("key BackQuote", "frames 20");
 		Assert.Equal(2, Steps.Red(play));
 		Assert.Contains("Unit is already owned by that player!", Submit(play, "changeowner Enemy2"));
-		play.Do("key BackQuote");
 
-		// The other one: damage kills it, the last own unit, so the game is lost.
-		play.LeftClick(640, 360);
-		Assert.Equal("1", play.Text("ColonizerCount"));
-		Submit(play, "damage");
-		play.Do("key BackQuote", "frames 3");
-		Assert.Contains("Text LoseTitle \"You lose!\"", play.Screen());
+		// debug names the owners and takes the units off their grid; the position updates pass them over.
+		Steps.SelectAll(play);
+		Assert.Contains("Main", Submit(play, "debug"));
+		play.Do("frames 15");
+		Assert.DoesNotContain("exception", play.Out.ToString());
 	}
 
 	[Fact]

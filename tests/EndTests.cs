@@ -93,6 +93,9 @@ public class EndTests
 		Assert.DoesNotContain("Space: cast on the closest unit", screen);
 		play.Do("click PauseReturnButton");
 		Assert.DoesNotContain("PauseBlackout", play.Screen());
+		// Escape from the key bindings closes them rather than opening the menu on top.
+		play.Do("click MenuButton", "click PauseKeybindingsButton", "key Escape");
+		Assert.DoesNotContain("PauseBlackout", play.Screen());
 
 		play.Do("key Escape");
 		Assert.Contains("scene: 0 loaded", play.Do("click PauseSurrenderButton", "frames 2"));

@@ -115,6 +115,8 @@ public class GameRuleTests
 		var later = play.Objects("Unit 4")[chaser];
 		Assert.Equal(stopped.X, later.X);
 		Assert.True(Steps.Distance(later, play.Objects("Unit 1")[0]) > 130);
+		// The units it reached have left its reach, so its spears are off again.
+		Assert.All(Engine.SceneObjects().Select(g => g.GetComponent<SpearTriggerParent>()).Where(t => t != null), t => Assert.False(t.hasSomeoneInTrigger));
 	}
 
 	[Fact]
@@ -122,6 +124,8 @@ public class GameRuleTests
 	{
 		var play = Play.Game(1);
 		Assert.Equal(0, Steps.Red(play));
+		// The minimap's sight icon spans the whole circle a unit sees (200 wide: 20 px).
+		Assert.Contains(play.Screen().Split('\n'), l => l.StartsWith("Image FowIcon") && l.EndsWith("size=(20.0, 20.0)"));
 		var near = play.Objects("Unit 4").OrderBy(e => Steps.Distance(e, play.Objects("Unit 1")[0])).First();
 		Steps.SelectAll(play);
 		Steps.SendTo(play, near.X + 90, near.Z);

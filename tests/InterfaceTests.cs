@@ -107,6 +107,9 @@ public class InterfaceTests
 		Assert.Contains("sound: AbilityConfirm", ShiftKey(play, "Space"));
 		Assert.Equal(1f, play.Image("ColonizerCloudAbilityBlackout")[4]);
 		Assert.Contains("sound: Error", play.Do("click ColonizerCloudAbility"));
+		// The highlight's flash after a cast ends with the highlight shown again.
+		play.Do("frames 5");
+		Assert.Contains("Image ColonizerCloudAbilityHighlight sprite=AbilityHighlight color=RGBA(1.000, 1.000, 1.000, 1.000)", play.Screen());
 	}
 
 	[Fact]
