@@ -330,10 +330,27 @@ namespace Host
                     Vector3 s = cam.WorldToScreenPoint(p);
                     screen = "(" + F(s.x, 0) + ", " + F(s.y, 0) + ")";
                 }
-                output.WriteLine(go.name + " world=(" + F(p.x, 1) + ", " + F(p.y, 1) + ", " + F(p.z, 1) + ") screen=" + screen);
+                output.WriteLine(go.name + " world=(" + F(p.x, 1) + ", " + F(p.y, 1) + ", " + F(p.z, 1) + ") screen=" + screen + Look(go));
                 count++;
             }
             if (count == 0) output.WriteLine("no objects \"" + filter + "\"");
+        }
+
+        // What the object's own renderers' materials hold (floats, colours) and its particle systems'
+        // emission: the values the game sets to fade, dissolve, tint and drain.
+        static string Look(GameObject go)
+        {
+            string look = string.Empty;
+            foreach (Renderer r in go.GetComponents<Renderer>()) {
+                Material m = r.sharedMaterial;
+                if (m == null) continue;
+                foreach (string n in m.GetPropertyNames(MaterialPropertyType.Float)) look += " " + n + "=" + F(m.GetFloat(n), 2);
+                foreach (string n in m.GetPropertyNames(MaterialPropertyType.Vector)) look += " " + n + "=" + C(m.GetColor(n));
+            }
+            foreach (ParticleSystem ps in go.GetComponents<ParticleSystem>()) {
+                look += " emission=" + (ps.enableEmission ? "on" : "off") + " rate=" + F(ps.emissionRate, 1);
+            }
+            return look;
         }
 
         static IEnumerable<GameObject> SceneObjects()

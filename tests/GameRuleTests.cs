@@ -136,11 +136,11 @@ public class GameRuleTests
 		play.Do("wait 10");
 		Assert.Equal(0, Steps.Red(play));
 
-		Assert.Equal(1f, FOW.Assets.mat.GetFloat("_Amount"));
+		Assert.Contains(" _Amount=1.00", play.Do("objects FOW"));
 		play.Console("fow");
-		Assert.Equal(0.3f, FOW.Assets.mat.GetFloat("_Amount"));
+		Assert.Contains(" _Amount=0.30", play.Do("objects FOW"));
 		play.Console("fow");
-		Assert.Equal(1f, FOW.Assets.mat.GetFloat("_Amount"));
+		Assert.Contains(" _Amount=1.00", play.Do("objects FOW"));
 	}
 
 	// ---- rules ----

@@ -129,7 +129,13 @@ namespace UnityEngine
         public void SetTexture(string n, Texture t) => textures[n] = t;
         public Texture GetTexture(string n) => textures.TryGetValue(n, out var t) ? t : null;
         public bool HasProperty(string n) => floats.ContainsKey(n) || colors.ContainsKey(n) || textures.ContainsKey(n);
+
+        /// <summary>The names of the floats (and ints) or the colours set on it.</summary>
+        public string[] GetPropertyNames(MaterialPropertyType type) =>
+            type == MaterialPropertyType.Float ? new List<string>(floats.Keys).ToArray() : new List<string>(colors.Keys).ToArray();
     }
+
+    public enum MaterialPropertyType { Float, Vector }
 
     public class Texture : Object
     {
