@@ -3,8 +3,8 @@ using UnityEngine.UI;
 using UnitSampleGameScripts;
 
 /// <summary>
-/// Shows which mutagens, nutrients and damage regions the hovered spot holds, and the world cursor
-/// position.
+/// Shows which mutagens, nutrients and damage regions the hovered spot holds, its temperature, and
+/// the world cursor position.
 /// </summary>
 public class EnvironmentalHover : MonoBehaviour
 {

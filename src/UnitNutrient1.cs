@@ -4,19 +4,99 @@ using UnitSampleGameScripts;
 /// <summary>
 /// While the unit is idle, drains Glucose from its cell into the nutrient inventory once a second.
 /// </summary>
-public class UnitNutrient1 : UnitAbsorb<Nutrient1Particle>
-{
-	protected override string Chemical { get { return "Glucose"; } }
+public class UnitNutrient1 : Component {
 
-	protected override void AddToStore(UnitStats stats, int amount)
-	{
-		stats.NutrientInventory += amount;
-	}
+		string gridID;
+		const float maxTimer = 1.0f;
+		float currentTimer = 0f;
 
-	protected override ParticleSystem AbsorbParticles()
-	{
-		if (components.Get<Unit>().type == Unit.UnitType.Colonizer) return components.Get<Colonizer>().absorbNutrient1ParticleSystem;
-		if (components.Get<Unit>().type == Unit.UnitType.Soldier) return components.Get<Soldier>().absorbNutrient1ParticleSystem;
-		return null;
+		public void SetGrid(string gridID) {
+				this.gridID = gridID;
+		}
+
+		void OnDestroy() {
+				if(components.Get<Unit>().type == Unit.UnitType.Colonizer) {
+						components.Get<Colonizer>().absorbNutrient1ParticleSystem.enableEmission = false;
+				}
+				else if(components.Get<Unit>().type == Unit.UnitType.Soldier) {
+						components.Get<Soldier>().absorbNutrient1ParticleSystem.enableEmission = false;
+				}
+		}
+
+		void Update() {
+				if(gridID == null) {
+						return;
+				}
+				// Any cancelable component pauses absorbing, a colonizer cloud
+				// included.
+				if(components.HasCancelableComponents() || components.Has<UnitDeath>() || components.Has<UnitFission>() || components.Has<UnitBirth>() || components.Has<UnitMorph>() || components.Has<UnitMorphing>()) {
+						currentTimer = 0f;
+
+						if(components.Get<Unit>().type == Unit.UnitType.Colonizer) {
+								components.Get<Colonizer>().absorbNutrient1ParticleSystem.enableEmission = false;
+						}
+						else if(components.Get<Unit>().type == Unit.UnitType.Soldier) {
+								components.Get<Soldier>().absorbNutrient1ParticleSystem.enableEmission = false;
+						}
+						return;
+				}
+				currentTimer += Time.deltaTime;
+				if(currentTimer >= maxTimer) {
+						currentTimer = 0f;
+						if(Theme.chempocket50.HasProperty(gridID, "Glucose")) {
+								int life = Theme.chempocket50.GetProperty(gridID, "Glucose");
+								// Amount is Metabolism divided by 5, rounded down and capped at
+								// what the cell has; a metabolism under 5 absorbs nothing.
+								int amount = Mathf.FloorToInt(components.Get<UnitStats>().Metabolism / 5f);
+
+								amount = life >= amount ? amount : life;
+								
+								life -= amount;
+
+								components.Get<UnitStats>().NutrientInventory += amount;
+
+								// An empty cell loses its Glucose property, and this component
+								// removes itself.
+								if(life <= 0) {
+										Theme.chempocket50.properties[gridID].Remove("Glucose");
+										components.Remove<UnitNutrient1>();
+										SetAlpha(gridID, 0f);
+										
+										if(components.Get<Unit>().type == Unit.UnitType.Colonizer) {
+												components.Get<Colonizer>().absorbNutrient1ParticleSystem.enableEmission = false;
+										}
+										else if(components.Get<Unit>().type == Unit.UnitType.Soldier) {
+												components.Get<Soldier>().absorbNutrient1ParticleSystem.enableEmission = false;
+										}
+										return;
+								}
+								Theme.chempocket50.SetProperty(gridID, "Glucose", life);
+								SetAlpha(gridID, (life / 1000f));
+								
+								if(components.Get<Unit>().type == Unit.UnitType.Colonizer) {
+										components.Get<Colonizer>().absorbNutrient1ParticleSystem.enableEmission = true;
+								}
+								else if(components.Get<Unit>().type == Unit.UnitType.Soldier) {
+										components.Get<Soldier>().absorbNutrient1ParticleSystem.enableEmission = true;
+								}
+						}
+						else if(components.Get<Unit>().type == Unit.UnitType.Colonizer) {
+								components.Get<Colonizer>().absorbNutrient1ParticleSystem.enableEmission = false;
+						}
+						else if(components.Get<Unit>().type == Unit.UnitType.Soldier) {
+								components.Get<Soldier>().absorbNutrient1ParticleSystem.enableEmission = false;
+						}
+				}
+		}
+
+		/// <summary>
+		/// Sets the fill of every Nutrient1 particle in the cell to p, with 1000 Glucose drawn as
+		/// full.
+		/// </summary>
+		public void SetAlpha(string gridID, float p) {
+		Nutrient1Particle[] regions = Theme.chempocket50.GetCellContents<Nutrient1Particle>(gridID);
+		for(int i = 0; i < regions.Length; i++) {
+			regions[i].SetPercentage(p);
+		}
 	}
 }

@@ -104,39 +104,46 @@ public class UnitPosition : Component
             // UnitNutrient2.
             if (Theme.chempocket50.HasProperty(grid, "Protein"))
             {
-                if (!components.Has<UnitNutrient2>()) components.Add<UnitNutrient2>();
+                if (!components.Has<UnitNutrient2>())
+                    components.Add<UnitNutrient2>();
                 components.Get<UnitNutrient2>().SetGrid(grid);
             }
             else if (Theme.chempocket50.HasProperty(grid, "Glucose"))
             {
-                if (!components.Has<UnitNutrient1>()) components.Add<UnitNutrient1>();
+                if (!components.Has<UnitNutrient1>())
+                    components.Add<UnitNutrient1>();
                 components.Get<UnitNutrient1>().SetGrid(grid);
             }
 
             if (Theme.chempocket50.HasProperty(grid, "Sulphur"))
             {
-                if (!components.Has<UnitMutagen1>()) components.Add<UnitMutagen1>();
+                if (!components.Has<UnitMutagen1>())
+                    components.Add<UnitMutagen1>();
                 components.Get<UnitMutagen1>().SetGrid(grid);
             }
             if (Theme.chempocket50.HasProperty(grid, "Calcium"))
             {
-                if (!components.Has<UnitMutagen2>()) components.Add<UnitMutagen2>();
+                if (!components.Has<UnitMutagen2>())
+                    components.Add<UnitMutagen2>();
                 components.Get<UnitMutagen2>().SetGrid(grid);
             }
             if (Theme.chempocket50.HasProperty(grid, "Magnesium"))
             {
-                if (!components.Has<UnitMutagen3>()) components.Add<UnitMutagen3>();
+                if (!components.Has<UnitMutagen3>())
+                    components.Add<UnitMutagen3>();
                 components.Get<UnitMutagen3>().SetGrid(grid);
             }
 
             if (Theme.chempocket50.HasProperty(grid, "Arsenic"))
             {
-                if (!components.Has<UnitDamageRegion1>()) components.Add<UnitDamageRegion1>();
+                if (!components.Has<UnitDamageRegion1>())
+                    components.Add<UnitDamageRegion1>();
                 components.Get<UnitDamageRegion1>().SetGrid(grid);
             }
             if (Theme.chempocket50.HasProperty(grid, "Alcohol"))
             {
-                if (!components.Has<UnitDamageRegion2>()) components.Add<UnitDamageRegion2>();
+                if (!components.Has<UnitDamageRegion2>())
+                    components.Add<UnitDamageRegion2>();
                 components.Get<UnitDamageRegion2>().SetGrid(grid);
             }
 
