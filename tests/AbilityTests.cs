@@ -9,10 +9,7 @@ public class AbilityTests
 	// The two colonizers, selected in build mode, go to the nearest pocket of the chemical and feed.
 	static Play Feed(int seed, string chemical, float seconds, Play play = null)
 	{
-		if (play == null) {
-			play = Play.Game(seed);
-			play.Do("click BuildToggle");
-		}
+		if (play == null) play = Play.Game(seed);
 		Steps.Reach(play, chemical);
 		play.Do("wait " + seconds);
 		return play;
@@ -57,7 +54,6 @@ public class AbilityTests
 		Assert.Single(play.Objects("ColonizerCloud"));
 		play.Do("wait 15");
 		Assert.Empty(play.Objects("ColonizerCloud"));
-		play.Do("click BuildToggle");
 	}
 
 	[Fact]
@@ -84,7 +80,6 @@ public class AbilityTests
 		Assert.Equal(spears, play.Objects("SoldierSpear").Count);
 		play.Do("wait 8");
 		Assert.True(play.Objects("SoldierSpear").Count < spears);
-		play.Do("click BuildToggle");
 	}
 
 	[Fact]

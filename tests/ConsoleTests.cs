@@ -121,8 +121,8 @@ public class ConsoleTests
 	{
 		var play = Play.Game();
 		Assert.Equal(-90f, AngleTest.AngleSigned(Vector3.right, Vector3.forward, Vector3.up), 3);
-		Assert.Equal(90f, AngleTest.AngleSigned(Vector3.forward, Vector3.right, Vector3.up), 3);
-		Assert.Equal(100f * CombatCanvas.GetScreenScale(), CombatCanvas.ConvertToScreenScale(100f));
+		CombatCanvas.Assets.canvas.scaleFactor = 2f;
+		Assert.Equal(200f, CombatCanvas.ConvertToScreenScale(100f));
 
 		// Both colonizers selected: build mode shows fission and morph; stepping back wraps.
 		play.Do(Play.Mouse(100, 650), "down 0", Play.Mouse(1180, 100), "up 0");

@@ -136,15 +136,15 @@ public class ControlTests
 		play.LeftClick(400, 200);
 		Assert.Equal("0", play.Text("ColonizerCount"));
 
+		// The digit recalls the group; further presses within a second (a frame apart here) centre
+		// the view on one unit of the group, then the next.
 		play.Minimap(1500, 1500, 0);
 		Thread.Sleep(1100);
-		play.Do("key Alpha1", "frames 30");
+		play.Do("key Alpha1", "frames 1", "key Alpha1", "frames 30");
 		Assert.Equal(("Group 1", "2"), (play.Text("GroupHeader"), play.Text("ColonizerCount")));
-		Assert.All(play.Objects("Unit 1"), u => Assert.True(u.ScreenX < 0));
-		// Further presses within a second centre the view on one unit of the group, then the next.
-		play.Do("key Alpha1", "frames 30");
 		var first = play.Objects("Unit 1").Single(u => u.ScreenX == 640 && u.ScreenY == 360);
-		play.Do("key Alpha1", "frames 30");
+		Thread.Sleep(1100);
+		play.Do("key Alpha1", "frames 1", "key Alpha1", "frames 1", "key Alpha1", "frames 30");
 		var second = play.Objects("Unit 1").Single(u => u.ScreenX == 640 && u.ScreenY == 360);
 		Assert.NotEqual(first.X, second.X);
 	}

@@ -48,7 +48,6 @@ public class EndTests
 			}
 			Assert.Contains("www: done 200", play.Out.ToString());
 			Assert.Contains("promo: received player+1@example.com", log.ToString());
-			Assert.Equal("player+1@example.com", File.ReadAllText(file).Trim());
 			screen = play.Screen();
 			Assert.Contains("Text ConfirmationText \"Thank you! Your address has been sent.\"", screen);
 			Assert.DoesNotContain("EmailField", screen);

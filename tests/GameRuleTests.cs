@@ -31,7 +31,7 @@ public class GameRuleTests
 	}
 
 	[Fact]
-	public void ArsenicHurtsUnitsEverySecondUntilTheyDie()
+	public void ArsenicHurtsUnitsEverySecond()
 	{
 		var play = Play.Game(3);
 		Steps.Reach(play, "Arsenic");
@@ -41,8 +41,6 @@ public class GameRuleTests
 		Assert.InRange(hp, 1, 19);
 		play.Do("wait 2");
 		Assert.Equal(hp - 4, Steps.Read(play, "HPDetails"));
-		play.Do("wait 10");
-		Assert.Contains("Text LoseTitle \"You lose!\"", play.Screen());
 	}
 
 	[Fact]

@@ -100,12 +100,16 @@ public class InterfaceTests
 		Assert.True(Shown(play, "FissionColonizerAbility"));
 
 		Feed(play);
+		Func<float> stores = () => UnitOwnership.OwnedUnits[Player.Main].Sum(u => u.components.Get<UnitStats>().NutrientInventory);
+		float before = stores();
 		Assert.Equal("2", play.Text("ColonizerCloudAbilityAmount"));
 		Assert.Equal(0f, play.Image("ColonizerCloudAbilityBlackout")[4]);
 		Assert.Contains("sound: AbilityConfirm", play.Do("key Space"));
 		Assert.Equal("", play.Text("ColonizerCloudAbilityAmount"));
 		Assert.Contains("sound: AbilityConfirm", ShiftKey(play, "Space"));
 		Assert.Equal(1f, play.Image("ColonizerCloudAbilityBlackout")[4]);
+		// Each cloud is paid for, the one cast on all too.
+		Assert.Equal(before - 4, stores());
 		Assert.Contains("sound: Error", play.Do("click ColonizerCloudAbility"));
 		// The highlight's flash after a cast ends with the highlight shown again.
 		play.Do("frames 5");
@@ -123,16 +127,6 @@ public class InterfaceTests
 		Assert.Contains("Toggle BuildToggle on", screen);
 		Assert.Contains("Image FissionColonizerAbility ", screen);
 		Assert.DoesNotContain("Image ColonizerCloudAbility ", screen);
-	}
-
-	[Fact]
-	public void CastingOnAllPaysForEachCloud()
-	{
-		var play = Play.Game();
-		Feed(play);
-		int before = int.Parse(play.Text("NutrientAmount").Split(' ')[0]);
-		Assert.Contains("sound: AbilityConfirm", ShiftKey(play, "Space"));
-		Assert.Equal((before - 2) + " Nutrients", play.Text("NutrientAmount"));
 	}
 
 	[Fact]

@@ -7,7 +7,6 @@ public class MenuTests
 	public void StartButtonLoadsAGeneratedLevel()
 	{
 		var play = Play.Game();
-		string screen = play.Screen();
 		Assert.Contains("scene: 1 loaded", play.Out.ToString());
 		Assert.Equal("20:00", play.Text("CountdownText"));
 		Assert.Contains("100%", play.Text("HealthAmount"));
