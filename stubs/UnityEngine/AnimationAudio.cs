@@ -11,7 +11,6 @@ namespace UnityEngine
     public class AnimationClip : Object
     {
         public float length;
-        public float frameRate = 60f;
         public WrapMode wrapMode;
         public bool legacy = true;
     }
@@ -50,7 +49,6 @@ namespace UnityEngine
     public class Animation : Behaviour, IEnumerable
     {
         public AnimationClip clip;
-        public bool playAutomatically = true;
         public WrapMode wrapMode;
         [NonSerialized] List<AnimationState> states = new List<AnimationState>();
 
@@ -62,8 +60,6 @@ namespace UnityEngine
         }
 
         public void RemoveClip(string clipName) => states.RemoveAll(s => s.name == clipName);
-        public AnimationClip GetClip(string clipName) => this[clipName]?.clip;
-        public int GetClipCount() => states.Count;
 
         public AnimationState this[string stateName]
         {
@@ -94,7 +90,6 @@ namespace UnityEngine
         public void Stop() { foreach (var s in states) s.enabled = false; }
         public void Stop(string animation) { var s = this[animation]; if (s != null) s.enabled = false; }
 
-        public bool IsPlaying(string animation) => this[animation]?.Playing ?? false;
         public bool isPlaying => states.Exists(s => s.Playing);
 
         public IEnumerator GetEnumerator() => states.ToArray().GetEnumerator();
@@ -129,10 +124,8 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public float volume = 1f;
         public bool loop;
         public bool playOnAwake = true;
-        public bool mute;
 
         public void PlayOneShot(AudioClip c) => PlayOneShot(c, 1f);
         public void PlayOneShot(AudioClip c, float volumeScale)

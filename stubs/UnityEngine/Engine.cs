@@ -19,7 +19,6 @@ namespace UnityEngine
         /// no life cycle.</summary>
         public static bool AssetMode;
         public static bool QuitRequested { get; internal set; }
-        public static int FrameCount => Time.frameCount;
 
         static readonly List<GameObject> sceneObjects = new List<GameObject>();
         static readonly List<Component> components = new List<Component>();
@@ -44,8 +43,6 @@ namespace UnityEngine
             Screen.Reset();
             Input.Reset();
             GUI.Reset();
-            PlayerPrefs.Reset();
-            QualitySettings.Reset();
             RenderSettings.Reset();
             WWW.Reset();
         }
@@ -337,19 +334,12 @@ namespace UnityEngine
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator e, string method)
         {
-            var co = new Coroutine { owner = owner, method = method ?? NameOf(e) };
+            var co = new Coroutine { owner = owner, method = method };
             if (e == null) { co.done = true; return co; }
             co.stack.Push(e);
             Step(co);
             if (!co.done) coroutines.Add(co);
             return co;
-        }
-
-        static string NameOf(IEnumerator e)
-        {
-            string n = e?.GetType().Name ?? "Coroutine";
-            int a = n.IndexOf('<'), b = n.IndexOf('>');
-            return a >= 0 && b > a ? n.Substring(a + 1, b - a - 1) : n;
         }
 
         /// <summary>Runs the coroutine until it yields something to wait for, or ends.</summary>
@@ -370,7 +360,6 @@ namespace UnityEngine
                 if (!moved) { co.stack.Pop(); continue; }
                 var y = top.Current;
                 if (y is IEnumerator inner) { co.stack.Push(inner); continue; }
-                if (y is WaitForSeconds w) co.resumeAt = Time.timeD + w.seconds;
                 co.waitingFor = y;
                 return;
             }
@@ -381,7 +370,6 @@ namespace UnityEngine
         {
             switch (co.waitingFor)
             {
-                case WaitForSeconds _: return Time.timeD >= co.resumeAt - 1e-6;
                 case WWW w: return w.reported;
                 case Coroutine other: return other.done;
                 default: return true;

@@ -13,8 +13,6 @@ namespace UnityEngine.Events
     {
         internal List<Delegate> calls = new List<Delegate>();
 
-        public void RemoveAllListeners() => calls.Clear();
-
         /// <summary>A copy for Instantiate, with listeners on copied objects moved to the copies.</summary>
         internal UnityEventBase CloneFor(Cloner.Map map)
         {
@@ -28,14 +26,12 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) => calls.Add(call);
-        public void RemoveListener(UnityAction call) => calls.Remove(call);
         public void Invoke() { foreach (var d in calls.ToArray()) ((UnityAction)d)(); }
     }
 
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) => calls.Add(call);
-        public void RemoveListener(UnityAction<T0> call) => calls.Remove(call);
         public void Invoke(T0 arg0) { foreach (var d in calls.ToArray()) ((UnityAction<T0>)d)(arg0); }
     }
 }

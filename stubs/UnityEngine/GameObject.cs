@@ -82,8 +82,7 @@ namespace UnityEngine
             if (type == typeof(RectTransform)) { tf.MakeRect(); return tf; }
             if (typeof(Transform).IsAssignableFrom(type)) return tf;
             foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-                    if (req != null && GetComponent(req) == null) AddComponent(req);
+                if (rc.m_Type0 != null && GetComponent(rc.m_Type0) == null) AddComponent(rc.m_Type0);
             var c = (Component)Activator.CreateInstance(type, true);
             c.go = this;
             comps.Add(c);
@@ -246,7 +245,7 @@ namespace UnityEngine
                 foreach (var f in t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
                 {
                     if (f.IsLiteral || f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
-                    if (!builtIn && (f.IsInitOnly || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || !Serializable(f.FieldType)))
+                    if (!builtIn && (f.IsInitOnly || !f.IsPublic || !Serializable(f.FieldType)))
                         continue;
                     list.Add(f);
                 }

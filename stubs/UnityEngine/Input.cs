@@ -9,11 +9,9 @@ namespace UnityEngine
         internal static double timeD;
         public static float deltaTime => 1f / 30f;
         public static float fixedDeltaTime => 0.02f;
-        public static float time => (float)timeD;
-        public static int frameCount { get; private set; }
 
-        internal static void Advance() { timeD += deltaTime; frameCount++; }
-        internal static void Reset() { timeD = 0; frameCount = 0; }
+        internal static void Advance() { timeD += deltaTime; }
+        internal static void Reset() { timeD = 0; }
     }
 
     /// <summary>What the mouse and keyboard did. Each "next frame" state set by the host is seen
@@ -33,8 +31,6 @@ namespace UnityEngine
         public static bool GetMouseButton(int b) => mouseHeld.Contains(b);
         public static bool GetMouseButtonDown(int b) => mouseDown.Contains(b);
         public static bool GetMouseButtonUp(int b) => mouseUp.Contains(b);
-        public static bool anyKey => held.Count > 0 || tapped.Count > 0 || mouseHeld.Count > 0;
-        public static bool anyKeyDown => down.Count > 0 || mouseDown.Count > 0;
 
         public static float GetAxis(string axisName) => axisName == "Mouse ScrollWheel" ? scroll : 0f;
 

@@ -75,14 +75,12 @@ namespace UnityEngine
         public GameObject gameObject => go;
         public Transform transform => go?.tf;
         public string tag { get => go.tag; set => go.tag = value; }
-        public bool CompareTag(string t) => go.CompareTag(t);
 
         public T GetComponent<T>() => go.GetComponent<T>();
         public Component GetComponent(Type type) => go.GetComponent(type);
         public T[] GetComponents<T>() => go.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
-        public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
 
         /// <summary>Built-in components with state that a plain field copy cannot carry fix it up here.</summary>
         internal virtual void AfterCopy(Component source, Cloner.Map map) { }
@@ -108,10 +106,6 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour
     {
-        public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine, null);
-
-        public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
-
         /// <summary>Finds the method by name on this script's type or its bases, whatever its access.</summary>
         public Coroutine StartCoroutine(string methodName, object value)
         {
@@ -124,17 +118,9 @@ namespace UnityEngine
             var e = (IEnumerator)m.Invoke(this, BindingFlags.DoNotWrapExceptions, null, args, null);
             return Engine.StartCoroutine(this, e, methodName);
         }
-
-        public static void print(object message) => Debug.Log(message);
     }
 
     public class YieldInstruction { }
-
-    public sealed class WaitForSeconds : YieldInstruction
-    {
-        internal float seconds;
-        public WaitForSeconds(float seconds) { this.seconds = seconds; }
-    }
 
 
     /// <summary>A running coroutine: a stack of enumerators and what the top one waits for.</summary>
@@ -144,7 +130,6 @@ namespace UnityEngine
         internal string method;
         internal System.Collections.Generic.Stack<IEnumerator> stack = new System.Collections.Generic.Stack<IEnumerator>();
         internal object waitingFor;
-        internal double resumeAt;
         internal bool done;
     }
 }

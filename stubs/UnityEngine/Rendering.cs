@@ -9,16 +9,11 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float fieldOfView = 60f;
-        public float nearClipPlane = 0.3f;
-        public float farClipPlane = 1000f;
         public Color backgroundColor = new Color(0.192f, 0.302f, 0.475f, 0f);
         float aspectSet;
 
         /// <summary>Width over height of the screen unless set.</summary>
         public float aspect { get => aspectSet > 0f ? aspectSet : (float)Screen.width / Screen.height; set => aspectSet = value; }
-        public void ResetAspect() => aspectSet = 0f;
-        public int pixelWidth => Screen.width;
-        public int pixelHeight => Screen.height;
 
         /// <summary>The first enabled camera on an active GameObject tagged "MainCamera".</summary>
         public static Camera main
@@ -118,9 +113,6 @@ namespace UnityEngine
             return m;
         }
 
-        public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
-        public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
-
         public void SetColor(string n, Color c) => colors[n] = c;
         public Color GetColor(string n) => colors.TryGetValue(n, out var c) ? c : Color.white;
         public void SetFloat(string n, float f) => floats[n] = f;
@@ -128,7 +120,6 @@ namespace UnityEngine
         public void SetInt(string n, int i) => floats[n] = i;
         public void SetTexture(string n, Texture t) => textures[n] = t;
         public Texture GetTexture(string n) => textures.TryGetValue(n, out var t) ? t : null;
-        public bool HasProperty(string n) => floats.ContainsKey(n) || colors.ContainsKey(n) || textures.ContainsKey(n);
 
         /// <summary>The names of the floats (and ints) or the colours set on it.</summary>
         public string[] GetPropertyNames(MaterialPropertyType type) =>
@@ -185,7 +176,6 @@ namespace UnityEngine
         public LightType type = LightType.Point;
         public Color color = Color.white;
         public float intensity = 1f;
-        public float range = 10f;
     }
 
     public class ParticleSystem : Component
@@ -194,8 +184,6 @@ namespace UnityEngine
         public bool enableEmission = true;
         public float startSize = 1f;
         public Color startColor = Color.white;
-        public float startLifetime = 5f;
-        public float startSpeed = 5f;
         internal float shapeRadius = 1f;
 
         /// <summary>Refers back to its system, so `var s = ps.shape; s.radius = r;` changes the system.</summary>

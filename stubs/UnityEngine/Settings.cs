@@ -1,14 +1,11 @@
 // Stand-in for Unity's Application, SceneManager, Screen, Display, Cursor, PlayerPrefs,
 // QualitySettings, RenderSettings, Debug and Gizmos (engine stand-in, not Unity's code): what a
 // person would see changes is written to Engine.Out as one line.
-using System.Collections.Generic;
-
 namespace UnityEngine
 {
     public static class Application
     {
         public static int loadedLevel { get; internal set; }
-        public static bool isPlaying => true;
 
         /// <summary>Takes effect at the end of the frame (Engine.LoadScene).</summary>
         public static void LoadLevel(int index) => Engine.pendingLoad = index;
@@ -40,8 +37,6 @@ namespace UnityEngine
             new Resolution { width = 1920, height = 1080, refreshRate = 60 },
         };
 
-        public static Resolution currentResolution => new Resolution { width = width, height = height, refreshRate = 60 };
-
         public static void SetResolution(int w, int h, bool fullscreen)
         {
             width = w;
@@ -59,9 +54,6 @@ namespace UnityEngine
         Display(int index) { this.index = index; }
 
         public static Display[] displays { get; } = { new Display(0), new Display(1) };
-        public static Display main => displays[0];
-        public int systemWidth => Screen.width;
-        public int systemHeight => Screen.height;
 
         public void Activate() => Engine.Out.WriteLine("display: " + index + " activated");
     }
@@ -70,40 +62,22 @@ namespace UnityEngine
 
     public static class Cursor
     {
-        public static bool visible = true;
-
         public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode) =>
             Engine.Out.WriteLine("cursor: " + (texture is null ? "default" : texture.name));
     }
 
-    /// <summary>Kept in memory for the run.</summary>
+    /// <summary>Nothing is stored.</summary>
     public static class PlayerPrefs
     {
-        static readonly Dictionary<string, object> values = new Dictionary<string, object>();
-
-        public static void SetInt(string key, int value) => values[key] = value;
-        public static int GetInt(string key, int defaultValue = 0) => values.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
-        public static void SetString(string key, string value) => values[key] = value;
-        public static string GetString(string key, string defaultValue = "") => values.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
-        public static void Save() { }
-
-        internal static void Reset() => values.Clear();
+        public static void SetInt(string key, int value) { }
     }
 
     public static class QualitySettings
     {
-        static int level = 3;
-        public static string[] names => new[] { "Fastest", "Fast", "Simple", "Good", "Beautiful", "Fantastic" };
-
-        public static int GetQualityLevel() => level;
-        public static void SetQualityLevel(int index) => SetQualityLevel(index, true);
         public static void SetQualityLevel(int index, bool applyExpensiveChanges)
         {
-            level = index;
             Engine.Out.WriteLine("quality: " + index);
         }
-
-        internal static void Reset() => level = 3;
     }
 
     public static class RenderSettings
@@ -140,8 +114,5 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-    public static class SceneManager
-    {
-        public static void LoadScene(int sceneBuildIndex) => Application.LoadLevel(sceneBuildIndex);
-    }
+    public static class SceneManager { }
 }

@@ -8,13 +8,10 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine
 {
-    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
-
     [RequireComponent(typeof(RectTransform))]
     public class Canvas : Behaviour
     {
         public float scaleFactor = 1f;
-        public RenderMode renderMode;
         public int sortingOrder;
     }
 
@@ -22,7 +19,6 @@ namespace UnityEngine
     {
         public float alpha = 1f;
         public bool interactable = true;
-        public bool blocksRaycasts = true;
     }
 }
 
@@ -32,7 +28,6 @@ namespace UnityEngine.UI
     public class Graphic : UIBehaviour
     {
         public Color color = Color.white;
-        public bool raycastTarget = true;
         public RectTransform rectTransform => transform as RectTransform;
     }
 
@@ -42,7 +37,6 @@ namespace UnityEngine.UI
     {
         string textField = "";
         public bool supportRichText = true;
-        public int fontSize = 14;
 
         public virtual string text { get => textField; set => textField = value ?? ""; }
     }
@@ -75,7 +69,6 @@ namespace UnityEngine.UI
         bool on = true;
         ToggleGroup groupField;
         public ToggleEvent onValueChanged = new ToggleEvent();
-        public Graphic graphic;
 
         public ToggleGroup group
         {
@@ -129,43 +122,18 @@ namespace UnityEngine.UI
         }
 
         public bool AnyTogglesOn() => toggles.Exists(t => t.isOn);
-        public IEnumerable<Toggle> ActiveToggles() => toggles.FindAll(t => t.isOn);
-        public void SetAllTogglesOff()
-        {
-            bool keep = allowSwitchOff;
-            allowSwitchOff = true;
-            foreach (var t in toggles.ToArray()) t.isOn = false;
-            allowSwitchOff = keep;
-        }
     }
 
     public class Slider : Selectable
     {
-        public class SliderEvent : UnityEvent<float> { }
-
         float valueField;
         public float minValue;
         public float maxValue = 1f;
-        public bool wholeNumbers;
-        public SliderEvent onValueChanged = new SliderEvent();
 
         public float value
         {
             get => valueField;
-            set
-            {
-                float v = Mathf.Clamp(value, minValue, maxValue);
-                if (wholeNumbers) v = Mathf.Round(v);
-                if (valueField == v) return;
-                valueField = v;
-                onValueChanged.Invoke(v);
-            }
-        }
-
-        public float normalizedValue
-        {
-            get => minValue == maxValue ? 0f : Mathf.InverseLerp(minValue, maxValue, value);
-            set => this.value = Mathf.Lerp(minValue, maxValue, value);
+            set => valueField = Mathf.Clamp(value, minValue, maxValue);
         }
     }
 
@@ -175,15 +143,12 @@ namespace UnityEngine.UI
     {
         public delegate char OnValidateInput(string text, int charIndex, char addedChar);
         public class SubmitEvent : UnityEvent<string> { }
-        public class OnChangeEvent : UnityEvent<string> { }
 
         string textField = "";
         [NonSerialized] bool focused;
         public Text textComponent;
-        public int characterLimit;
         public OnValidateInput onValidateInput;
         public SubmitEvent onEndEdit = new SubmitEvent();
-        public OnChangeEvent onValueChanged = new OnChangeEvent();
 
         public string text
         {
@@ -194,11 +159,8 @@ namespace UnityEngine.UI
                 if (textField == value) return;
                 textField = value;
                 if (!(textComponent is null)) textComponent.text = value;
-                onValueChanged.Invoke(value);
             }
         }
-
-        public bool isFocused => focused;
 
         public override void Select() => ActivateInputField();
 
@@ -221,7 +183,6 @@ namespace UnityEngine.UI
             string t = textField;
             foreach (char ch in s ?? "")
             {
-                if (characterLimit > 0 && t.Length >= characterLimit) break;
                 char c = onValidateInput != null ? onValidateInput(t, t.Length, ch) : ch;
                 if (c != '\0') t += c;
             }

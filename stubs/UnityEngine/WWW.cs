@@ -8,20 +8,18 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-    public class WWW : IDisposable
+    public class WWW
     {
         static readonly Dictionary<string, HttpClient> clients = new Dictionary<string, HttpClient>();
         static readonly List<WWW> running = new List<WWW>();
 
-        readonly string urlField;
         volatile bool done;
         internal bool reported;
-        string textField = "", errorField;
+        string errorField;
         int status;
 
         public WWW(string url)
         {
-            urlField = url;
             Engine.Out.WriteLine("www: GET " + url);
             lock (running) running.Add(this);
             var client = Client(Environment.GetEnvironmentVariable("WWW_PROXY"));
@@ -31,7 +29,6 @@ namespace UnityEngine
                 {
                     using var response = await client.GetAsync(url);
                     status = (int)response.StatusCode;
-                    textField = await response.Content.ReadAsStringAsync();
                     if (!response.IsSuccessStatusCode) errorField = status + " " + response.ReasonPhrase;
                 }
                 catch (Exception ex)
@@ -53,12 +50,6 @@ namespace UnityEngine
                 return clients[key] = new HttpClient(handler) { Timeout = TimeSpan.FromSeconds(10) };
             }
         }
-
-        public string url => urlField;
-        public bool isDone => done;
-        public string text => done ? textField : "";
-        public string error => done ? errorField : null;
-        public void Dispose() { }
 
         /// <summary>Called by the frame loop: writes `www: done &lt;status or error&gt;` once per request.</summary>
         internal static void ReportFinished()
