@@ -222,9 +222,8 @@ namespace Host
             go.AddComponent<SphereCollider>().radius = radius;
             Animation animation = go.AddComponent<Animation>();
             foreach (string name in Clips) {
-                bool loops = name == "Idle" || name == "Forward" || name == "Left" || name == "Right" || name == "Digestion" || name == "ColonizerCloud";
                 float length = name == "Mitosis" || name == "Birth" || name == "Die" ? 2f : 1f;
-                var clip = new AnimationClip { name = name, length = length, wrapMode = loops ? WrapMode.Loop : WrapMode.Once };
+                var clip = new AnimationClip { name = name, length = length };
                 animation.AddClip(clip, name);
             }
         }

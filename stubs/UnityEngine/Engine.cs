@@ -38,8 +38,6 @@ namespace UnityEngine
             anyDestroyed = false;
             QuitRequested = false;
             AssetMode = false;
-            Application.loadedLevel = 0;
-            Time.Reset();
             Screen.Reset();
             Input.Reset();
             GUI.Reset();
@@ -59,7 +57,6 @@ namespace UnityEngine
         public static void LoadScene(int index)
         {
             Unload();
-            Application.loadedLevel = index;
             SceneBuilder?.Invoke(index);
             var args = new object[] { index };
             foreach (var c in components.ToArray())
@@ -127,9 +124,8 @@ namespace UnityEngine
                 LoadScene(i);
             }
             Compact();
-            // 8.
+            // 8. Input pulses end.
             Input.EndFrame();
-            Time.Advance();
         }
 
         static void CallAll(Func<Messages, MethodInfo> pick, bool gui)

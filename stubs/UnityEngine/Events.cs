@@ -54,8 +54,6 @@ namespace UnityEngine.EventSystems
     {
         public BaseEventData() { }
         public BaseEventData(EventSystem eventSystem) { }
-        public bool used { get; private set; }
-        public void Use() => used = true;
     }
 
     public class PointerEventData : BaseEventData

@@ -50,7 +50,6 @@ namespace UnityEngine
         public Transform transform => tf;
 
         public string tag { get => tagField; set => tagField = value ?? "Untagged"; }
-        public bool CompareTag(string t) => tagField == t;
 
         public bool activeSelf => activeSelfField;
 
@@ -137,14 +136,6 @@ namespace UnityEngine
             if (!includeInactive && !g.ActiveInTree) return;
             foreach (var c in g.comps) if (c is T t) r.Add(t);
             foreach (var child in g.tf.children) Collect(child.go, includeInactive, r);
-        }
-
-        public T GetComponentInParent<T>()
-        {
-            for (var t = tf; !(t is null); t = t.parentField)
-                if (t.go.ActiveInTree)
-                    foreach (var c in t.go.comps) if (c is T x) return x;
-            return default;
         }
 
         /// <summary>A named primitive with a collider and a MeshRenderer using a default material.</summary>

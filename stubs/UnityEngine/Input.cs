@@ -6,12 +6,8 @@ namespace UnityEngine
 {
     public static class Time
     {
-        internal static double timeD;
         public static float deltaTime => 1f / 30f;
         public static float fixedDeltaTime => 0.02f;
-
-        internal static void Advance() { timeD += deltaTime; }
-        internal static void Reset() { timeD = 0; }
     }
 
     /// <summary>What the mouse and keyboard did. Each "next frame" state set by the host is seen

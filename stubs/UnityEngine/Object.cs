@@ -120,11 +120,8 @@ namespace UnityEngine
         }
     }
 
-    public class YieldInstruction { }
-
-
     /// <summary>A running coroutine: a stack of enumerators and what the top one waits for.</summary>
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal MonoBehaviour owner;
         internal string method;

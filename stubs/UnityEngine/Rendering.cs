@@ -119,7 +119,6 @@ namespace UnityEngine
         public float GetFloat(string n) => floats.TryGetValue(n, out var f) ? f : 0f;
         public void SetInt(string n, int i) => floats[n] = i;
         public void SetTexture(string n, Texture t) => textures[n] = t;
-        public Texture GetTexture(string n) => textures.TryGetValue(n, out var t) ? t : null;
 
         /// <summary>The names of the floats (and ints) or the colours set on it.</summary>
         public string[] GetPropertyNames(MaterialPropertyType type) =>

@@ -5,8 +5,6 @@ namespace UnityEngine
 {
     public static class Application
     {
-        public static int loadedLevel { get; internal set; }
-
         /// <summary>Takes effect at the end of the frame (Engine.LoadScene).</summary>
         public static void LoadLevel(int index) => Engine.pendingLoad = index;
 
@@ -27,7 +25,6 @@ namespace UnityEngine
     {
         public static int width { get; private set; } = 1280;
         public static int height { get; private set; } = 720;
-        public static bool fullScreen { get; set; } = true;
 
         public static Resolution[] resolutions => new[]
         {
@@ -41,11 +38,10 @@ namespace UnityEngine
         {
             width = w;
             height = h;
-            fullScreen = fullscreen;
             Engine.Out.WriteLine("resolution: " + w + "x" + h + " fullscreen=" + (fullscreen ? "true" : "false"));
         }
 
-        internal static void Reset() { width = 1280; height = 720; fullScreen = true; }
+        internal static void Reset() { width = 1280; height = 720; }
     }
 
     public class Display
@@ -86,7 +82,6 @@ namespace UnityEngine
         public static Color fogColor = Color.gray;
         public static float fogStartDistance;
         public static float fogEndDistance = 300f;
-        public static Color ambientLight = Color.gray;
 
         internal static void Reset()
         {
@@ -94,7 +89,6 @@ namespace UnityEngine
             fogColor = Color.gray;
             fogStartDistance = 0f;
             fogEndDistance = 300f;
-            ambientLight = Color.gray;
         }
     }
 
