@@ -212,8 +212,8 @@ public class AbilityManager : MonoBehaviour {
             newLast--;
 			if (newLast < 0) newLast = Abilities.Count-1;
 			
-			// skip if it hasnt selected a known type yet. 
-			if(newLast == 0 && lastSelected == -1) return;
+			// From no selection the lap ends at the first button, after it is checked.
+			if(newLast == 0 && lastSelected == -1 && !Abilities[0].gameObject.activeSelf) return;
 			if (newLast == lastSelected) return;
             if (Abilities[newLast].gameObject.activeSelf) 
 			{

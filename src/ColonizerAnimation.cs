@@ -102,6 +102,12 @@ public class ColonizerAnimation : UnitAnimation {
 						speed = 600f;
 						height = 2f;
 				}
+				//Need to set the rippleVar
+				if(tailRenderer == null) {
+						Colonizer colonizer = components.Get<Colonizer>();
+						tailRenderer = colonizer.tail.GetComponent<Renderer>();
+						bodyRenderer = colonizer.body.GetComponent<Renderer>();
+				}
 				// Dying also slows the body ripple, inverts it and darkens the rim colour.
 				if (animationName == AnimationType.Die || animationName == AnimationType.Burst) {
 						speed = 25f;
@@ -111,13 +117,6 @@ public class ColonizerAnimation : UnitAnimation {
 						bodyRenderer.material.SetFloat("_RippleHeight", -0.4f);
 						bodyRenderer.material.SetColor("_RimColor", new Color(0.01f, 0.01f, 0.01f));
 						tailRenderer.material.SetColor("_RimColor", new Color(0.01f, 0.01f, 0.01f));
-				}
-
-				//Need to set the rippleVar
-				if(tailRenderer == null) {
-						Colonizer colonizer = components.Get<Colonizer>();
-						tailRenderer = colonizer.tail.GetComponent<Renderer>();
-						bodyRenderer = colonizer.body.GetComponent<Renderer>();
 				}
 
 				tailRenderer.material.SetFloat("_Speed", speed);

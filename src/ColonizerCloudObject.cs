@@ -145,9 +145,10 @@ public class ColonizerCloudObject : MonoBehaviour
 		}
 		
 		hasGrownSinceLastCheck = true;
-		// Feeding resets both timers, so a fed cloud never shrinks.
+		// Feeding resets the timers, so a fed cloud never shrinks and its delete wait starts anew.
 		curTimerSustain = 0f;
 		curTimerShrinking = 0f;
+		curTimerDelete = 0f;
 
 		SetRadius(currentSize);
 	}

@@ -117,12 +117,11 @@ public class DebugConsole : MonoBehaviour
             {
                 if (u.components.Has<UnitOwnership>())
                 {
-                    // Stops the whole command, so units after an already-owned one keep their
-                    // owner.
+                    // Only this unit is skipped; the rest of the selection still changes owner.
                     if (u.components.Get<UnitOwnership>().owner == p)
                     {
                         Output("Unit is already owned by that player!", OutputColor.System);
-                        return;
+                        continue;
                     }
                 }
                 else
@@ -339,8 +338,10 @@ public class DebugConsole : MonoBehaviour
             // Kill Enemies Only
             if (args.parameters[0] == "enemy")
             {
-                // Only Enemy1 is hit; Enemy2 units survive "kill enemy".
                 foreach (var u in UnitOwnership.OwnedUnits[Player.Enemy1])
+                    u.components.Get<UnitHealth>().Damage(10000);
+
+                foreach (var u in UnitOwnership.OwnedUnits[Player.Enemy2])
                     u.components.Get<UnitHealth>().Damage(10000);
             }
 

@@ -29,9 +29,10 @@ public class DemoScenario : MonoBehaviour
     {
       int x;
       int y;
-      // GetEmptyPropertyNeighbor can return string.Empty, and GetCenterPositionInGridID throws on
-      // that.
-      Theme.chempocket50.GetCenterPositionInGridID (Theme.chempocket50.GetEmptyPropertyNeighbor (),out x, out y);
+      // GetEmptyPropertyNeighbor can return string.Empty, which has no centre: that group is skipped.
+      string gridID = Theme.chempocket50.GetEmptyPropertyNeighbor ();
+      if (gridID == string.Empty) continue;
+      Theme.chempocket50.GetCenterPositionInGridID (gridID,out x, out y);
       // The int overload of Random.Range excludes the top, so each group has 1 to 6 units.
       int random = UnityEngine.Random.Range (1, 7);
       for (int j = 0; j < random; j++)

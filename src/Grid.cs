@@ -548,6 +548,10 @@ public class Grid
 			}
 			ints.Add (cx + "," + cy);
 		}
+		// With amount 0 the border is the centre alone, which the column above already holds.
+		if (amount == 0) {
+			return ints.ToArray ();
+		}
 		cx = startX + amount;
 		for (int y = -amount; y <= amount; y++) {
 			cy = startY + y;
@@ -1086,10 +1090,14 @@ public class Grid
 	public void AddNutrients (string gridID, int amount, string type)
 	{		
 		// max is the ring index: 0 is the centre cell, then each ring outward, until all of amount
-		// has been placed.
+		// has been placed or the rings pass the world's edge.
 		int max = 0;
 		while (amount > 0) {
 			string[] nineGrids = GetNineGridBorderCells (gridID, max);
+			// A ring wholly past the world's edge means every cell is full.
+			if (nineGrids.Length == 0) {
+				return;
+			}
 			// get our average for this cycle
 			int spaceAvaiable = 0;
 			int avaiableCells = 0;

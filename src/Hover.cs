@@ -266,7 +266,7 @@ public class Hover : MonoBehaviour {
             {
                 // Dead units are checked before ownership, so a dying allied unit shows the digest
                 // cursor.
-                if (ClosestHover.components.Has<UnitDeath>())
+                if (ClosestHover.components.Has<UnitDeath>() || ClosestHover.components.Get<UnitOwnership>().owner == Player.Totec)
                 {
                     DetailsMenu.Show("Dead Unit", "Units can be told to digest a dead unit by selecting them and right clicking on the dead unit. It will be broken down into protein which is a form of nutrients. ");
                     CursorManager.SetCursor(CursorManager.CursorTypes.Digest);
@@ -284,7 +284,7 @@ public class Hover : MonoBehaviour {
                     }
                     CursorManager.SetCursor(CursorManager.CursorTypes.Normal);
                 }
-                else if (ClosestHover.components.Get<UnitOwnership>().owner == Player.Enemy1) {
+                else if (ClosestHover.components.Get<UnitOwnership>().owner == Player.Enemy1 || ClosestHover.components.Get<UnitOwnership>().owner == Player.Enemy2) {
                     CursorManager.SetCursor(CursorManager.CursorTypes.Enemy);
                     DetailsMenu.Show("Enemy Unit", "Enemy units can be deadly to your units and should be approached with caution. However you killing them will help save your environment.");
                 }

@@ -43,10 +43,11 @@ public class HoverMenu : MonoBehaviour {
 	}
 
     public static void ShowUnit(Unit u) {
-        // While the hover is off, the menu is hidden but lastShownUnit is kept, so the same unit
-        // will not redraw once the hover is back.
+        // While the hover is off, the menu is hidden and forgets its unit, so it redraws once the
+        // hover is back.
         if (Hover.isHoverVisible == false) {
             Assets.gameObject.SetActive(false);
+            lastShownUnit = null;
             return;
         }
 

@@ -314,6 +314,10 @@ public class Map : MonoBehaviour
                 {
                     unitIcon.gameObject.SetActive(false);
                 }
+                if (isFowIconEnabled == true && fowIcon.gameObject.activeSelf == true)
+                {
+                    fowIcon.gameObject.SetActive(false);
+                }
                 return;
             }
 

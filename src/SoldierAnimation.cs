@@ -73,6 +73,16 @@ public class SoldierAnimation : UnitAnimation{
 			speed = 600f;
 			height = 2f;
 		}
+		//Need to set the rippleVar
+		if(tail1Renderer == null) {
+			Soldier soldier = components.Get<Soldier> ();
+
+			tail1Renderer = soldier.tail1.GetComponent<Renderer>();
+			tail2Renderer = soldier.tail2.GetComponent<Renderer>();
+			tail3Renderer = soldier.tail3.GetComponent<Renderer>();
+			bodyRenderer = soldier.body.GetComponent<Renderer>();
+			dnaRenderer = soldier.dna.GetComponent<Renderer>();
+		}
 		// Unlike the colonizer, the soldier has no Burst case, only Die.
 		if (animationName == AnimationType.Die) {
 			speed = 25f;
@@ -84,17 +94,6 @@ public class SoldierAnimation : UnitAnimation{
 			tail1Renderer.material.SetColor("_RimColor", new Color(0.01f, 0.01f, 0.01f));
 			tail2Renderer.material.SetColor("_RimColor", new Color(0.01f, 0.01f, 0.01f));
 			tail3Renderer.material.SetColor("_RimColor", new Color(0.01f, 0.01f, 0.01f));
-		}
-		
-		//Need to set the rippleVar
-		if(tail1Renderer == null) {
-			Soldier soldier = components.Get<Soldier> ();
-
-			tail1Renderer = soldier.tail1.GetComponent<Renderer>();
-			tail2Renderer = soldier.tail2.GetComponent<Renderer>();
-			tail3Renderer = soldier.tail3.GetComponent<Renderer>();
-			bodyRenderer = soldier.body.GetComponent<Renderer>();
-			dnaRenderer = soldier.dna.GetComponent<Renderer>();
 		}
 		
 		tail1Renderer.material.SetFloat("_Speed", speed);

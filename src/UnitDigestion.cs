@@ -105,10 +105,12 @@ public class UnitDigestion : Component {
 								Destroy(target.gameObject);
 						}
 						else {
-								// Within range plus both footprints the unit changes to
-								// UnitDigestionMovement, which moves it in closer.
-								if(pos.Distance(target) < range + target.footprint + components.Get<Unit>().footprint) {
+								// Beyond range plus both footprints the unit moves in closer and
+								// UnitDigestionMovement starts digesting again once it is there.
+								if(pos.Distance(target) > range + target.footprint + components.Get<Unit>().footprint) {
 										components.Cancel();
+										components.AddCancelable<UnitMovement>();
+										components.Get<UnitMovement>().MoveTo(target);
 										components.AddCancelable<UnitDigestionMovement>();
 										components.Get<UnitDigestionMovement>().SetTarget(target);
 								}

@@ -37,11 +37,7 @@ public class UnitOwnership : Component
 			components.Remove<UnitVisible>();
 		}
 
-		// World units are skipped here, yet the final Add puts them in the World list too, so they
-		// stay there after a change of owner.
-		if (owner != Player.World) {
-			OwnedUnits[owner].Remove(components.Get<Unit>());
-		}
+		OwnedUnits[owner].Remove(components.Get<Unit>());
 
 		if (owner == Player.Enemy1 && player != Player.Enemy1) {
 			components.Cancel();

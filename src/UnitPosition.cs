@@ -82,15 +82,12 @@ public class UnitPosition : Component
         // places the unit.
         if (owner != this.owner) {
 
-            if (this.owner != Player.World)
+            // The ContainsKey check skips removal when the unit was never placed in the old
+            // owner's grids.
+            if (Grids[this.owner][UnitPositionGridType.NutrientAndTemperature].objectCell.ContainsKey(unit))
             {
-                // The ContainsKey check skips removal when the unit was never placed in the old
-                // owner's grids.
-                if (Grids[this.owner][UnitPositionGridType.NutrientAndTemperature].objectCell.ContainsKey(unit))
-                {
-                    Grids[this.owner][UnitPositionGridType.NutrientAndTemperature].Remove(unit);
-                    Grids[this.owner][UnitPositionGridType.Visibility].Remove(unit);
-                }
+                Grids[this.owner][UnitPositionGridType.NutrientAndTemperature].Remove(unit);
+                Grids[this.owner][UnitPositionGridType.Visibility].Remove(unit);
             }
 
             Grids[owner][UnitPositionGridType.NutrientAndTemperature].Add(unit, gameObjectX, gameObjectZ);

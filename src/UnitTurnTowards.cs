@@ -28,8 +28,8 @@ public class UnitTurnTowards : Component
 		turnSpeed = (stats.Manoeuvrability + stats.Speed) / 15;
 		this.targetX = (int)x;
 		this.targetY = (int)y;
-		// targetUnit is not reset here, so after a unit target this point is ignored.
 		this.hasTarget = true;
+		this.targetUnit = false;
 	}
 
 	private void Update ()
@@ -39,6 +39,11 @@ public class UnitTurnTowards : Component
 		}
 
 		if (targetUnit) {
+			// A target destroyed meanwhile ends the turn.
+			if (target == null) {
+				this.components.Remove<UnitTurnTowards>();
+				return;
+			}
 			Turn((int)target.transform.position.x, (int)target.transform.position.z);
 		}
 		else {
@@ -53,7 +58,8 @@ public class UnitTurnTowards : Component
 		// turn.
 		Vector3 dorward = Vector3.Cross(Vector3.up, forward);
 		Vector3 targetDir;
-		targetDir = new Vector3(x, 0, y) - transform.position;
+		// Level with the unit, so its height never keeps the angle from reaching zero.
+		targetDir = new Vector3(x, transform.position.y, y) - transform.position;
 		float angle = Vector3.Angle(targetDir, forward);
 		float sign = Mathf.Sign(Vector3.Dot(targetDir, dorward));
 		float amountToTurn = sign * angle;

@@ -39,7 +39,8 @@ public class UnitVisibility : Component
 			components.Remove<FOWScale>();
 		}
 		components.Add<FOWScale>();
-		components.Get<FOWScale>().ScaleToRadius(Mathf.CeilToInt(sightRadius * sightReduced), this.FOWPlane);
+		// Doubled as in Start, since the plane is scaled by diameter.
+		components.Get<FOWScale>().ScaleToRadius(Mathf.CeilToInt(sightRadius * sightReduced) * 2, this.FOWPlane);
 	}
 
 }

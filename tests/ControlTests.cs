@@ -207,4 +207,22 @@ public class ControlTests
 		Assert.Single(play.Objects("Unit 1"));
 		Assert.Equal("Protein", play.Text("ProteinLabel"));
 	}
+
+	[Fact]
+	public void ADigestingUnitGoesAfterACorpseOutOfReach()
+	{
+		var play = Play.Game();
+		play.LeftClick(640, 360);
+		play.Console("kill");
+		play.LeftClick(640, 360);
+		play.RightClick(640, 360);
+		play.Do("wait 2");
+		// The corpse drifts 62 north-east, past the reach of 30 plus both footprints.
+		Unit corpse = UnitOwnership.OwnedUnits[Player.Totec].Single(), eater = UnitOwnership.OwnedUnits[Player.Main].Single();
+		corpse.transform.position += new UnityEngine.Vector3(50, 0, 37);
+		play.Do("wait 4");
+		// It walks after it and digests again within reach, rather than eating from afar.
+		Assert.True(eater.components.Get<UnitPosition>().Distance(corpse) < 30, eater.transform.position.ToString());
+		Assert.True(eater.components.Has<UnitDigestion>());
+	}
 }

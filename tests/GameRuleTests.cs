@@ -171,7 +171,7 @@ public class GameRuleTests
 	[Fact]
 	public void OwnerListsHoldEachUnitUnderItsOneOwner()
 	{
-		Play.Game();
+		var play = Play.Game();
 		var lists = UnitOwnership.OwnedUnits;
 		Unit mine = lists[Player.Main][0];
 		mine.components.Get<UnitOwnership>().SetOwner(Player.Enemy2);
@@ -184,6 +184,11 @@ public class GameRuleTests
 		cell.components.Get<UnitOwnership>().SetOwner(Player.Totec);
 		Assert.Equal(cells - 1, Theme.ThemeAssets.resourceCellAmountCurrent);
 		Assert.Contains(cell, lists[Player.Totec]);
+		// It leaves the world's list and, at its next position update, the world's grids.
+		Assert.DoesNotContain(cell, lists[Player.World]);
+		play.Do("frames 12");
+		Assert.False(UnitPosition.Grids[Player.World][UnitPosition.UnitPositionGridType.NutrientAndTemperature].Contains(cell));
+		Assert.True(UnitPosition.Grids[Player.Totec][UnitPosition.UnitPositionGridType.NutrientAndTemperature].Contains(cell));
 	}
 
 	[Fact]

@@ -137,6 +137,15 @@ public class GridTests
 		grid.AddNutrients("7,7", 1500, "Calcium");
 		Assert.Equal(1504, grid.GetCellsWithProperty("Calcium").Sum(c => grid.GetProperty(c, "Calcium")));
 		Assert.All(grid.GetCellsWithProperty("Calcium"), c => Assert.True(grid.GetProperty(c, "Calcium") <= Grid.maxNutriencePerCell));
+
+		// The centre counts once, so an odd amount lands whole.
+		grid.AddNutrients("1,8", 3, "Magnesium");
+		Assert.Equal(3, grid.GetCellsWithProperty("Magnesium").Sum(c => grid.GetProperty(c, "Magnesium")));
+
+		// More than the whole grid holds fills it and ends.
+		var small = Layer(50);
+		Assert.True(System.Threading.Tasks.Task.Run(() => small.AddNutrients("0,0", 100000, "Glucose")).Wait(10000));
+		Assert.All(small.GetCellsWithProperty("Glucose"), c => Assert.Equal(Grid.maxNutriencePerCell, small.GetProperty(c, "Glucose")));
 	}
 
 	[Fact]

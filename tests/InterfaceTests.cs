@@ -30,6 +30,13 @@ public class InterfaceTests
 		play.Do("wait 3");
 		Assert.Contains("cursor: Digest", play.Do(Play.Mouse(640, 360), "frames 2"));
 		Assert.Equal(("Colonizer", "Dead", "Dead Unit"), (play.Text("UnitName"), play.Text("Owner"), play.Text("BasicTitle")));
+
+		// Zoomed out, the pointer goes into the fog and comes back: the panel shows the unit again.
+		play.Do("scroll -5", "frames 5", "scroll -5", "frames 5", Play.Mouse(20, 700), "frames 2");
+		Assert.Null(play.Text("UnitName"));
+		Assert.Null(play.Text("TemperatureLabel"));
+		play.Do(Play.Mouse(640, 360), "frames 2");
+		Assert.Equal(("Colonizer", "Dead"), (play.Text("UnitName"), play.Text("Owner")));
 	}
 
 	[Fact]
