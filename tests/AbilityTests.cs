@@ -1,7 +1,7 @@
 using System.Linq;
 using Xunit;
 
-// Jobs 15-18: the colonizer cloud, soldier spears, fission and morph, cast from the ability bar.
+// The colonizer cloud, soldier spears, fission and morph, cast from the ability bar.
 public class AbilityTests
 {
 	const string Clear = "color=RGBA(0.000, 0.000, 0.000, 0.000)";

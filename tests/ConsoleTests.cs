@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Job 28: the debug console; job 31: the calls offered to other code, made on the running game.
+// The debug console, and the calls offered to other code, made on the running game.
 public class ConsoleTests
 {
 	// Opens the console (left open) and submits each command; returns what the output shows.

@@ -31,10 +31,10 @@ static class Hand
 	}
 }
 
-// Jobs 6-12: camera, minimap, selection, control groups, move, attack, digest.
+// Camera, minimap, selection, control groups, move, attack, digest.
 public class ControlTests
 {
-	// ---- job 6: camera
+	// ---- camera
 
 	[Fact]
 	public void EdgeScrollsWheelZoomsAndTheMinimapShowsTheView()
@@ -63,7 +63,7 @@ public class ControlTests
 		Assert.Equal("x:1999 y:1999", play.Text("PositionLabel"));
 	}
 
-	// ---- job 7: minimap
+	// ---- minimap
 
 	[Fact]
 	public void MinimapDragMovesTheCameraAndRightClickSendsTheSelection()
@@ -82,7 +82,7 @@ public class ControlTests
 		Assert.All(play.Objects("Unit 1"), u => Assert.True(Math.Abs(u.X - 700) <= 5 && Math.Abs(u.Z - 800) <= 5, u.X + "," + u.Z));
 	}
 
-	// ---- job 8: selection
+	// ---- selection
 
 	static int Boxes(Play play) => Regex.Matches(play.Screen(), "^GUI Box ", RegexOptions.Multiline).Count;
 
@@ -122,7 +122,7 @@ public class ControlTests
 		Assert.Equal("1", play.Text("ColonizerCount"));
 	}
 
-	// ---- job 9: control groups
+	// ---- control groups
 
 	[Fact]
 	public void ControlGroupsStoreRecallAndCentreOnTheirUnitsInTurn()
@@ -149,7 +149,7 @@ public class ControlTests
 		Assert.NotEqual(first.X, second.X);
 	}
 
-	// ---- job 10: move
+	// ---- move
 
 	[Fact]
 	public void RightClickOnGroundMovesTheSelectionThere()
@@ -168,7 +168,7 @@ public class ControlTests
 		Assert.DoesNotContain(play.Objects("Marker"), m => m.Name == "Marker");
 	}
 
-	// ---- job 11: attack
+	// ---- attack
 
 	[Fact]
 	public void RightClickOnAnEnemyAttacksIt()
@@ -189,7 +189,7 @@ public class ControlTests
 		Assert.All(play.Objects("Unit 1"), u => Assert.True(Math.Abs(u.X - enemy.X) < 5 && Math.Abs(u.Z - enemy.Z) < 5, u.X + "," + u.Z));
 	}
 
-	// ---- job 12: digest
+	// ---- digest
 
 	[Fact]
 	public void RightClickOnADeadUnitDigestsIt()

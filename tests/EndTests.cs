@@ -4,7 +4,7 @@ using System.IO;
 using System.Threading;
 using Xunit;
 
-// Jobs 23, 24 and 27: the countdown, the win screen's email form and the pause menu.
+// The countdown, the win screen's email form and the pause menu.
 public class EndTests
 {
 	[Fact]

@@ -5,8 +5,9 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-// Jobs 19-22, 25 and 26 played through the host, then the rules they rest on: temperature bands,
-// owner lists with win and lose, and the theme's amounts.
+// Absorbing, damage regions, temperature, health and death, enemy AI and fog of war played through
+// the host, then the rules they rest on: temperature bands, owner lists with win and lose, and the
+// theme's amounts.
 public class GameRuleTests
 {
 	[Fact]

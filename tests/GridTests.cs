@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using Xunit;
 
-// Grid and GridManager: the cell layers every job's level, positions and chemicals rest on.
+// Grid and GridManager: the cell layers that the level, positions and chemicals rest on.
 public class GridTests
 {
 	static Grid Layer(int cellSize, int worldSize = 100)

@@ -2,10 +2,10 @@ using System;
 using System.Linq;
 using Xunit;
 
-// Jobs 13, 14 and 29: hover, the ability bar, the FPS display and the leftover test script.
+// Hover, the ability bar, the FPS display and the leftover test script.
 public class InterfaceTests
 {
-	// ---- job 13: hover
+	// ---- hover
 
 	[Fact]
 	public void HoverShowsOwnWorldAndDeadUnitsWithTheirCursor()
@@ -59,7 +59,7 @@ public class InterfaceTests
 		Assert.Equal("x:475 y:625", play.Text("PositionLabel"));
 	}
 
-	// ---- job 14: ability bar
+	// ---- ability bar
 
 	/// <summary>Both colonizers selected in ability mode take glucose for about three seconds, then
 	/// walk back into the chemical-free start area so that their stores stay put; the mouse is left
@@ -150,7 +150,7 @@ public class InterfaceTests
 		Assert.Contains("sound: Error", play.Do("key Space"));
 	}
 
-	// ---- job 29: FPS display and the leftover test script
+	// ---- FPS display and the leftover test script
 
 	[Fact]
 	public void FpsShowsAndALeftClickLogsTheCanvasScale()

@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using Xunit;
 
-// Job 5: level generation (DemoScenario, BloodTheme).
+// Level generation (DemoScenario, BloodTheme).
 public class LevelTests
 {
 	[Fact]

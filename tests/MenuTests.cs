@@ -1,6 +1,6 @@
 using Xunit;
 
-// Jobs 1-4: the main menu.
+// The main menu.
 public class MenuTests
 {
 	[Fact]
