@@ -94,7 +94,7 @@ public class DebugConsole : MonoBehaviour
 
         if (args.parameters.Length == 1)
         {
-            var playerNames = ((Player[])Enum.GetValues(typeof(Player))).Cast<Player>();
+            var playerNames = (Player[])Enum.GetValues(typeof(Player));
 
             foreach (Player pl in playerNames)
             {

@@ -28,7 +28,7 @@ public class Soldier : Unit{
 		// create this unit's ComponentManager
 		components = gameObject.AddComponent<ComponentManager>();
 		components.Add(this, typeof(Unit));
-		components.Add((Unit)this);
+		components.Add(this);
 		// Add basic components
 		components.Add<UnitStats>();
 		SoldierAnimation soldierAnimation = gameObject.AddComponent<SoldierAnimation>();

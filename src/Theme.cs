@@ -585,7 +585,7 @@ public class Theme : MonoBehaviour
 		topBound.transform.parent = AssetManifest.Assets.BoundsFolder.transform;
 		boundRenderer = topBound.GetComponent<Renderer> ();
 		boundRenderer.enabled = false;
-		topBound.transform.position = new Vector3((int)((float)levelSize * .5f), 0f, (int)((float)levelSize));
+		topBound.transform.position = new Vector3((int)((float)levelSize * .5f), 0f, levelSize);
 		topBound.transform.localScale = new Vector3(levelSize, 10,10);
 		rb = topBound.AddComponent<Rigidbody> ();
 		rb.useGravity = false;
@@ -607,7 +607,7 @@ public class Theme : MonoBehaviour
 		eastBound.transform.parent = AssetManifest.Assets.BoundsFolder.transform;
 		boundRenderer = eastBound.GetComponent<Renderer> ();
 		boundRenderer.enabled = false;
-		eastBound.transform.position = new Vector3((int)((float)levelSize), 0f, (int)((float)levelSize * .5f));
+		eastBound.transform.position = new Vector3(levelSize, 0f, (int)((float)levelSize * .5f));
 		eastBound.transform.localScale = new Vector3(10,10, levelSize);
 		rb = eastBound.AddComponent<Rigidbody> ();
 		rb.useGravity = false;

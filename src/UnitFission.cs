@@ -16,7 +16,7 @@ public class UnitFission : Component {
 
 	private void Start () {
 		GameObject unitPrefab = AssetManifest.GetUnit (this.components.Get<Unit> ().type);
-		GameObject clonePrefab = GameObject.Instantiate (unitPrefab) as GameObject;
+		GameObject clonePrefab = GameObject.Instantiate (unitPrefab);
 
 		this.clone = clonePrefab.GetComponent<Unit> ();
 		// The twin is spawned with colliders off and attached to the host so it does not collide

@@ -11,7 +11,7 @@ public class UnitVisibility : Component
 		// This is Awarness * 2, rounded up. For example, 3.2 gives 7.
 		this.sightRadius = Mathf.CeilToInt(components.Get<UnitStats>().Awarness * 4 / 2);
 
-		this.FOWPlane = GameObject.Instantiate(AssetManifest.Assets.FOWPlane) as GameObject;
+		this.FOWPlane = GameObject.Instantiate(AssetManifest.Assets.FOWPlane);
 		this.FOWPlane.transform.SetParent(this.gameObject.transform, false);
 
 		if (components.Has<FOWScale>()) {

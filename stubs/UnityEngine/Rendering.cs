@@ -109,8 +109,7 @@ namespace UnityEngine
 
         internal override Object CloneObject()
         {
-            var m = new Material(this);
-            return m;
+            return new Material(this);
         }
 
         public void SetColor(string n, Color c) => colors[n] = c;
