@@ -20,7 +20,7 @@ public class ControlGroups : MonoBehaviour
         {
             Groups.Add(i, new List<Unit>());
             // KeyCode.Alpha0 is 48, so group i maps to the top-row digit key i.
-            GroupKeys.Add(i, (KeyCode)i + 48);
+            GroupKeys.Add(i, KeyCode.Alpha0 + i);
         }
     }
 	

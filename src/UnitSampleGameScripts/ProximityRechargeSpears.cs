@@ -35,7 +35,7 @@ namespace UnitSampleGameScripts
             curTime += Time.deltaTime;
             if (curTime > maxTime)
             {
-                maxTime = maxTime = UnityEngine.Random.Range(1f, 15f);
+                maxTime = UnityEngine.Random.Range(1f, 15f);
                 curTime = 0;
                 rechargeTimerStarted = false;
                 SoldierSpearAbility.Ability.Cast(components.Get<Unit>(), false, null);

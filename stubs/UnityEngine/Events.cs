@@ -52,7 +52,6 @@ namespace UnityEngine.EventSystems
 
     public class BaseEventData
     {
-        public BaseEventData() { }
         public BaseEventData(EventSystem eventSystem) { }
     }
 
@@ -60,7 +59,6 @@ namespace UnityEngine.EventSystems
     {
         public enum InputButton { Left = 0, Right = 1, Middle = 2 }
 
-        public PointerEventData() { }
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
 
         public InputButton button;
