@@ -56,12 +56,12 @@ public class UnitTurnTowards : Component
 		Vector3 forward = transform.forward;
 		// This points to the right of forward, so the sign of the dot product tells which way to
 		// turn.
-		Vector3 dorward = Vector3.Cross(Vector3.up, forward);
+		Vector3 right = Vector3.Cross(Vector3.up, forward);
 		Vector3 targetDir;
 		// Level with the unit, so its height never keeps the angle from reaching zero.
 		targetDir = new Vector3(x, transform.position.y, y) - transform.position;
 		float angle = Vector3.Angle(targetDir, forward);
-		float sign = Mathf.Sign(Vector3.Dot(targetDir, dorward));
+		float sign = Mathf.Sign(Vector3.Dot(targetDir, right));
 		float amountToTurn = sign * angle;
 		if (amountToTurn > 0) {
 			transform.Rotate(0, turnSpeed < amountToTurn ? turnSpeed : amountToTurn, 0);
