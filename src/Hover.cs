@@ -42,7 +42,7 @@ public class Hover : MonoBehaviour {
         DeadHover = null;
         float closestAllyDistance = float.MaxValue;
         float closestEnemyDistance = float.MaxValue;
-        float smallestRatioDistance = float.MaxValue;
+        float closestHoverDistance = float.MaxValue;
         float closestDeadDistance = float.MaxValue;
         // Uses the camera height as depth, matching GameInput, so it gives the mouse point on the
         // y = 0 plane.
@@ -78,9 +78,9 @@ public class Hover : MonoBehaviour {
             }
             // ClosestHover is shared by all five loops, so across every category the nearest unit
             // wins. On an equal distance the one checked first keeps it, so allies win ties.
-            if (distance < smallestRatioDistance)
+            if (distance < closestHoverDistance)
             {
-                smallestRatioDistance = distance;
+                closestHoverDistance = distance;
                 ClosestHover = unit;
             }
         }
@@ -99,9 +99,9 @@ public class Hover : MonoBehaviour {
                 closestEnemyDistance = distance;
                 EnemyHover = unit;
             }
-            if (distance < smallestRatioDistance)
+            if (distance < closestHoverDistance)
             {
-                smallestRatioDistance = distance;
+                closestHoverDistance = distance;
                 ClosestHover = unit;
             }
         }
@@ -121,9 +121,9 @@ public class Hover : MonoBehaviour {
                 closestEnemyDistance = distance;
                 EnemyHover = unit;
             }
-            if (distance < smallestRatioDistance)
+            if (distance < closestHoverDistance)
             {
-                smallestRatioDistance = distance;
+                closestHoverDistance = distance;
                 ClosestHover = unit;
             }
         }
@@ -146,9 +146,9 @@ public class Hover : MonoBehaviour {
                 closestEnemyDistance = distance;
                 EnemyHover = unit;
             }
-            if (distance < smallestRatioDistance)
+            if (distance < closestHoverDistance)
             {
-                smallestRatioDistance = distance;
+                closestHoverDistance = distance;
                 ClosestHover = unit;
             }
         }
@@ -169,9 +169,9 @@ public class Hover : MonoBehaviour {
                 closestDeadDistance = distance;
                 DeadHover = unit;
             }
-            if (distance < smallestRatioDistance)
+            if (distance < closestHoverDistance)
             {
-                smallestRatioDistance = distance;
+                closestHoverDistance = distance;
                 ClosestHover = unit;
             }
         }
