@@ -15,13 +15,13 @@ public class LoadScene : MonoBehaviour
     }
 
     /// <summary>
-    /// Only returning to scene 0, the main menu, calls UnitPosition.Blackball.
+    /// Only returning to scene 0, the main menu, calls UnitPosition.ClearGrids.
     /// </summary>
     void OnLevelWasLoaded(int level)
     {
         if (level == 0)
         {
-            UnitPosition.Blackball();
+            UnitPosition.ClearGrids();
         }
     }
 }

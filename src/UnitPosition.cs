@@ -48,7 +48,7 @@ public class UnitPosition : Component
         Grids[Player.Totec].Add(UnitPositionGridType.NutrientAndTemperature, new Grid(50, new GridManager(LevelGenerator.currentTheme.levelSize)));
 	}
 
-    public static void Blackball()
+    public static void ClearGrids()
     {
         Grids = null;
     }
